@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PoserLanguageElement : MonoBehaviour {
 
-    public poserMainPopupController myParent;
+    public PoserStartMenu myParent;
     public int myIndex;
 
     public UISprite spriteSelector;

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The pose popup of the selected object: kind 0 figure, 1 horse, 2 dragon.
+/// </summary>
+public class PoserModelPosePopupManager : MonoBehaviour
+{
+    public int curKind;
+
+    public void OpenPopup(int _kind)
+    {
+        curKind = _kind;
+        gameObject.SetActive(true);
+    }
+
+    public void ClosePopup()
+    {
+        gameObject.SetActive(false);
+        poserMainManager.instance.popupsBG.SetActive(false);
+    }
+}

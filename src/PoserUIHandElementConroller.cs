@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// One slot of a prop list. myType picks the popup that receives its click (6: shoes).
+/// </summary>
+public class PoserUIHandElementConroller : MonoBehaviour
+{
+	public UISprite myIcon;
+	public GameObject lockIcon;
+	public GameObject proIcon;
+	public GameObject selectFrame;
+
+	public GameObject myParent;
+	public int myCategory;
+	public int myType;
+	public int myIndex;
+
+	public bool isLock;
+	public bool isProOnly;
+
+	public void InitPropElement(GameObject _parent, int _category, int _index, bool _isLock, string _iconBaseName, bool _isProOnly)
+	{
+		myParent = _parent;
+		myCategory = _category;
+		myIndex = _index;
+
+		myIcon.spriteName = _iconBaseName + string.Format("{0:00}", _index + 1);
+		myIcon.MakePixelPerfect();
+
+		Refresh(_isLock, _isProOnly);
+		SetSelect(false);
+	}
+
+	/// <summary>
+	/// A pro-only slot shows only the pro mark, since an ad does not open it.
+	/// </summary>
+	public void Refresh(bool _isLock, bool _isProOnly)
+	{
+		isLock = _isLock;
+		isProOnly = _isProOnly;
+
+		lockIcon.SetActive(_isLock && _isProOnly == false);
+		proIcon.SetActive(_isProOnly);
+	}
+
+	public void SetSelect(bool _bToggle)
+	{
+		selectFrame.SetActive(_bToggle);
+	}
+
+	public void OnClickThis()
+	{
+		if (myType == 6)
+			myParent.GetComponent<poserShoePropPopupManager>().SelectItem(myIndex);
+	}
+}

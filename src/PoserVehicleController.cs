@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PoserVehicleController : MonoBehaviour
+{
+	public int uniqueID;
+	public int vehicleID;
+}

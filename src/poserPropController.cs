@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class poserPropController : MonoBehaviour
+{
+	public int uniqueID;
+}

@@ -1,0 +1,170 @@
+// The start: plays Unity's part for the app. It starts the account server stand-in, builds the
+// scene (PoserScene), runs its frames and reads one command a line from standard input.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main()
+    {
+        AccountServer server = AccountServer.Start(int.Parse(Environment.GetEnvironmentVariable("POSER_SERVER_PORT") ?? "5080"));
+        PoserScene.Build();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string result = PoserCommands.Run(line);
+            if (result != null)
+                Console.WriteLine(result);
+        }
+        server.Stop();
+    }
+}
+
+/// <summary>
+/// The typed commands: OBJECT METHOD [ARG], set OBJECT FIELD VALUE, frame [N], key KEY,
+/// screen W H, show OBJECT. Each command is followed by one frame, as the engine never stops.
+/// </summary>
+public static class PoserCommands
+{
+    public static string Run(string _line)
+    {
+        string[] words = _line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return null;
+        string result = null;
+        int frames = 1;
+        try
+        {
+            switch (words[0])
+            {
+                case "frame": frames = words.Length > 1 ? int.Parse(words[1]) : 1; break;
+                case "key": Host.PressKey(Enum.Parse<KeyCode>(words[1])); break;
+                case "screen": Host.SetScreen(int.Parse(words[1]), int.Parse(words[2])); break;
+                case "show": result = Show(Find(words[1]).transform, string.Empty); break;
+                case "set":
+                    string[] fieldWords = words[2].Split(' ', 2);
+                    Component owner = Find(words[1]).GetComponents<Component>().First(c => c.GetType().GetField(fieldWords[0]) != null);
+                    FieldInfo field = owner.GetType().GetField(fieldWords[0]);
+                    Host.Invoke(() => field.SetValue(owner, Parse(fieldWords.Length > 1 ? fieldWords[1] : string.Empty, field.FieldType)));
+                    break;
+                default: result = Call(Find(words[0]), words[1], words.Length > 2 ? words[2] : null); break;
+            }
+        }
+        catch (Exception e)
+        {
+            result = "error: " + (e is TargetInvocationException ? e.InnerException : e).Message;
+        }
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Frame();
+            System.Threading.Thread.Sleep(5);
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Calls a public method of a component on the object, as a button click does; a comma list
+    /// fills a method of several parameters, missing ones take their defaults.
+    /// </summary>
+    static string Call(GameObject _target, string _method, string _arg)
+    {
+        foreach (Component c in _target.GetComponents<Component>())
+        {
+            foreach (MethodInfo m in c.GetType().GetMethods().Where(m => m.Name == _method))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                string[] args = _arg == null ? new string[0] : ps.Length > 1 ? _arg.Split(',') : new[] { _arg };
+                if (args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.HasDefaultValue))
+                    continue;
+                object[] values = ps.Select((p, i) => i < args.Length ? Parse(args[i].Trim(), p.ParameterType) : p.DefaultValue).ToArray();
+                object ret = null;
+                Host.Invoke(() => ret = m.Invoke(c, values));
+                return m.ReturnType == typeof(void) ? null : Format(ret);
+            }
+        }
+        return "error: no method " + _method + " on " + _target.name;
+    }
+
+    static object Parse(string _text, Type _type)
+    {
+        if (_type == typeof(string))
+            return _text;
+        if (_type.IsEnum)
+            return Enum.Parse(_type, _text);
+        if (_type == typeof(GameObject))
+            return Find(_text);
+        if (typeof(Component).IsAssignableFrom(_type))
+            return Find(_text).GetComponent(_type);
+        if (_type.IsArray)
+        {
+            string[] items = _text.Split(',');
+            Array array = Array.CreateInstance(_type.GetElementType(), items.Length);
+            for (int i = 0; i < items.Length; i++)
+                array.SetValue(Parse(items[i].Trim(), _type.GetElementType()), i);
+            return array;
+        }
+        if (typeof(IList).IsAssignableFrom(_type))
+        {
+            IList list = (IList)Activator.CreateInstance(_type);
+            foreach (string item in _text.Split(','))
+                list.Add(Parse(item.Trim(), _type.GetGenericArguments()[0]));
+            return list;
+        }
+        return Convert.ChangeType(_text, _type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    static string Format(object _value)
+    {
+        if (_value is string || !(_value is IEnumerable))
+            return _value == null ? "null" : _value.ToString();
+        return string.Join(",", ((IEnumerable)_value).Cast<object>());
+    }
+
+    /// <summary>
+    /// The first object of that name in the scene, searched through inactive objects too.
+    /// </summary>
+    public static GameObject Find(string _name)
+    {
+        foreach (GameObject root in Host.Roots)
+        {
+            Transform found = Find(root.transform, _name);
+            if (found != null)
+                return found.gameObject;
+        }
+        throw new ArgumentException("no object " + _name);
+    }
+
+    static Transform Find(Transform _parent, string _name)
+    {
+        if (_parent.name == _name)
+            return _parent;
+        for (int i = 0; i < _parent.childCount; i++)
+        {
+            Transform found = Find(_parent.GetChild(i), _name);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The object's tree: inactive objects marked (off), label texts in quotes, sprite names in [].
+    /// </summary>
+    static string Show(Transform _t, string _indent)
+    {
+        StringBuilder sb = new StringBuilder(_indent + _t.name + (_t.gameObject.activeSelf ? string.Empty : " (off)"));
+        UILabel label = _t.GetComponent<UILabel>();
+        if (label != null)
+            sb.Append(" \"" + label.text + "\"");
+        UISprite sprite = _t.GetComponent<UISprite>();
+        if (sprite != null)
+            sb.Append(" [" + sprite.spriteName + "]");
+        for (int i = 0; i < _t.childCount; i++)
+            sb.Append("\n" + Show(_t.GetChild(i), _indent + "  "));
+        return sb.ToString();
+    }
+}

@@ -65,6 +65,9 @@ public static class PoserScene
         go.AddComponent<UIPanel>().depth = 10;
 
         menu.bgSprite = Add<UISprite>(go, "Background");
+        // The background spans the screen through the menu's panel, so it follows a turn.
+        foreach (UIRect.AnchorPoint anchor in new[] { menu.bgSprite.leftAnchor, menu.bgSprite.rightAnchor, menu.bgSprite.bottomAnchor, menu.bgSprite.topAnchor })
+            anchor.target = go.transform;
         menu.bgSprite2 = Obj(go, "Background2");
         menu.logoRect = Add<UIWidget>(go, "Logo");
         menu.menuRect = Anchored(go, "Menu", menu.bgSprite);
@@ -299,7 +302,7 @@ public static class PoserScene
         Joint(pelvis, "horse_leg_left", -0.2f, -0.5f);
         Joint(pelvis, "horse_leg_right", 0.2f, -0.5f);
         foreach (string part in new[] { "Pelvis", "Spine1", "Jaw", "StirrUp_left", "StirrUp_right", "leg_left", "leg_right" })
-            Highlight(horseObj, "highlight_" + part, part.StartsWith("leg") ? -0.9f : 0.5f);
+            Highlight(horse.RootHip, "highlight_" + part, part.StartsWith("leg") ? -0.9f : 0.5f);
         horse.groupEquipBody = new[] { Add<MeshRenderer>(horseObj, "horse_armor_body").gameObject };
         horse.groupEquipHead = new[] { Add<MeshRenderer>(horseObj, "horse_armor_head").gameObject };
         horse.groupEquipETC = new[] { Add<MeshRenderer>(horseObj, "horse_saddle").gameObject };

@@ -19,6 +19,13 @@ public class UIRect : MonoBehaviour
     public AnchorPoint bottomAnchor = new AnchorPoint(0f);
     public AnchorPoint topAnchor = new AnchorPoint(1f);
 
+    // As NGUI's default (OnUpdate): a rect anchored to a target follows it every frame.
+    protected virtual void Update()
+    {
+        if (leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null)
+            ResetAndUpdateAnchors();
+    }
+
     /// <summary>
     /// Places the rect from its four anchors: a side is lerp(target's low side, high side,
     /// relative) + absolute, and the rect's centre becomes transform.localPosition.
@@ -45,10 +52,12 @@ public class UIRect : MonoBehaviour
 
         if (_anchor.target != null)
         {
+            // A target without a widget (a panel) spans the screen, as an unclipped panel does.
             UIWidget widget = _anchor.target.GetComponent<UIWidget>();
             Vector3 pos = _anchor.target.localPosition;
             centre = _horizontal ? pos.x : pos.y;
-            size = widget == null ? 0f : (_horizontal ? widget.width : widget.height);
+            if (widget != null)
+                size = _horizontal ? widget.width : widget.height;
         }
         return centre + size * (_anchor.relative - 0.5f) + _anchor.absolute;
     }

@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+public class AccountShopTests : PoserTest
+{
+    static void Login(string _from, int _index)
+    {
+        Cmd(_from + " OpenAccountPopup");
+        Cmd("SelectAccountPopup OnClickLogin " + _index);
+    }
+
+    static string ServerGet(string _key)
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            HttpResponseMessage answer = client.PostAsync(Environment.GetEnvironmentVariable("POSER_SERVER_URL") + "USERINFO_GET", new StringContent("{\"userkey\":\"" + _key + "\",\"platformid\":1}")).Result;
+            return Encoding.UTF8.GetString(Convert.FromBase64String(answer.Content.ReadAsStringAsync().Result));
+        }
+    }
+
+    static bool Certified { get { return Main.myOfflineCertification.isSuccessCertification; } }
+
+    [Fact]
+    public void GooglePlayLoginRegistersNewAccount()
+    {
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "player1");
+        Start();
+        Cmd("LoginPopup OpenAccountPopup");
+        Assert.True(Find("SelectAccountPopup").activeSelf);
+        Assert.Equal(30, Get<UIPanel>("SelectAccountPopup").depth);
+        Cmd("SelectAccountPopup OnClickLogin 0");
+        Assert.False(Find("SelectAccountPopup").activeSelf);
+        FramesUntil(() => Find("StartMenu").activeSelf);
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.Equal("ID: 1", Text("TokenLabel"));
+        Assert.Equal("Logged in\n(ID: 1)", Text("LoginLabel"));
+        Assert.True(Find("LoginActivity").activeSelf);
+        Assert.Equal("Img_PoserUI_Icon_StartingIcon_LogIn_Android", Get<UISprite>("LoginActivity").spriteName);
+        Assert.Equal("Free", Text("Tier"));
+        Assert.Equal("player1", Main.myOfflineCertification.token);
+        Assert.Contains("\"userid\":\"1\"", ServerGet("player1"));
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    [Fact]
+    public void GooglePlayDeniedFailedSignInAndInitIOS()
+    {
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "player1");
+        Environment.SetEnvironmentVariable("POSER_DENY_PERMISSIONS", "1");
+        Start();
+        Cmd("LoginPopup ClosePopup");
+        Cmd("StartMenu OpenAccountPopup");
+        Assert.Equal(20, Get<UIPanel>("SelectAccountPopup").depth);
+        Cmd("SelectAccountPopup OnClickLogin 0");
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.True(Find("StartMenu").activeSelf);
+        Assert.False(Find("LoginActivity").activeSelf);
+        Assert.Equal("ID: Guest", Text("TokenLabel"));
+        Cmd("frame 20");
+        Assert.DoesNotContain("Request", output.ToString());
+
+        Environment.SetEnvironmentVariable("POSER_DENY_PERMISSIONS", null);
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", null);
+        Host.Invoke(() => Main.SuccessPurchase(true));
+        Login("StartMenu", 0);
+        Assert.Contains("Abort Connect", output.ToString());
+        Assert.False(Main.IsPurchaseUser());
+        Assert.Equal("Free", Text("Tier"));
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.True(Find("StartMenu").activeSelf);
+
+        Cmd("StartMenu CloseMenu2");
+        Cmd("AccountManager Init_IOS");
+        Assert.False(Find("StartMenu").activeSelf);
+        Main.privacyPolicy = true;
+        Cmd("AccountManager Init_IOS");
+        Assert.True(Find("StartMenu").activeSelf);
+
+        Cmd("StartMenu CloseMenu2");
+        Host.Invoke(() => Main.myOfflineCertification.CreateNewCertification("tok", "7", 1));
+        Main.myOfflineCertification.hasProVersion = Main.myOfflineCertification.hasDLC2 = true;
+        Cmd("AccountManager Init_IOS");
+        Assert.True(Find("StartMenu").activeSelf);
+        Assert.True(Main.IsPurchaseUser() && Main.IsPurchaseDLC("ez_weapons"));
+        Assert.Equal("Premium", Text("Tier"));
+        Assert.Equal("ID: 7", Text("TokenLabel"));
+        Assert.Equal("Img_PoserUI_Icon_StartingIcon_Facebook01", Get<UISprite>("LoginActivity").spriteName);
+    }
+
+    [Fact]
+    public void FacebookLoginAndCancel()
+    {
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_FACEBOOK_EMAIL", "ann@example.com");
+        Start();
+        Login("LoginPopup", 1);
+        FramesUntil(() => Certified && Find("StartMenu").activeSelf);
+        Assert.Equal("ann@example.com.fb.android", Main.myOfflineCertification.token);
+        Assert.Equal("ID: 1", Text("TokenLabel"));
+        Assert.Equal("Img_PoserUI_Icon_StartingIcon_Facebook01", Get<UISprite>("LoginActivity").spriteName);
+
+        Environment.SetEnvironmentVariable("POSER_FACEBOOK_EMAIL", null);
+        Login("StartMenu", 1);
+        Assert.Contains("Abort Connect", output.ToString());
+        Assert.False(Certified);
+        Assert.Equal("ID: Guest", Text("TokenLabel"));
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.True(Find("StartMenu").activeSelf);
+    }
+
+    [Fact]
+    public void GoogleSignInLoginAndFailure()
+    {
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_GOOGLE_EMAIL", "bo@example.com");
+        Start();
+        Login("LoginPopup", 2);
+        FramesUntil(() => Certified && Find("StartMenu").activeSelf);
+        Assert.Equal("bo@example.com.gplus.android", Main.myOfflineCertification.token);
+        Assert.Equal(2, Main.myOfflineCertification.loginType);
+        Assert.Equal("Img_PoserUI_Icon_StartingIcon_GoogleLogin01", Get<UISprite>("LoginActivity").spriteName);
+
+        Environment.SetEnvironmentVariable("POSER_GOOGLE_EMAIL", null);
+        Login("StartMenu", 2);
+        FramesUntil(() => output.ToString().Contains("Abort Connect"));
+        Assert.Contains("OnAuthenticationFinished", output.ToString());
+        Assert.False(Certified);
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.True(Find("StartMenu").activeSelf);
+    }
+
+    /// <summary>Paid purchase is reported by ForcedUpdate; the items the server keeps come back on the next login.</summary>
+    [Fact]
+    public void PurchaseReportedAndNextLoginRestoresItems()
+    {
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "p1");
+        Start();
+        Login("LoginPopup", 0);
+        FramesUntil(() => Certified);
+        Cmd("MainManager OpenShop");
+        BillingStore.SetPaid("ez_dragon", true);
+        Cmd("Item_ez_dragon PurchaseDLC");
+        Assert.True(Main.IsPurchaseDLC("ez_dragon"));
+        Assert.True(Find("ez_dragon_Complete").activeSelf);
+        Assert.False(Get<UIButton>("ez_dragon_Purchase").isEnabled);
+        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_dragon"));
+        FramesUntil(() => ServerGet("p1").Contains("ez_dragon"));
+
+        Host.Invoke(() => Main.accountManager.ForcedUpdate(new List<string> { "ez_pro", "ez_horse", "ez_pro_horse" }));
+        FramesUntil(() => ServerGet("p1").Contains("ez_pro_horse"));
+        Login("StartMenu", 0);
+        FramesUntil(() => Main.IsPurchaseUser());
+        Assert.True(Main.IsPurchaseDLC("ez_horse") && Main.IsPurchaseDLC("ez_pro_horse"));
+        Assert.False(Main.IsPurchaseDLC("ez_dragon"));
+        Assert.True(Main.myOfflineCertification.hasSet1);
+        Assert.Equal("Premium", Text("Tier"));
+    }
+
+    [Fact]
+    public void ConnectType2LoginGoesOnToPurchase()
+    {
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "p2");
+        Start();
+        Cmd("LoginPopup ClosePopup");
+        Cmd("MainManager OpenShop");
+        Cmd("Item_ez_horse PurchaseDLC");
+        Assert.True(Find("SelectAccountPopup").activeSelf);
+        Assert.Equal(40, Get<UIPanel>("SelectAccountPopup").depth);
+        BillingStore.SetPaid("ez_horse", true);
+        Cmd("SelectAccountPopup OnClickLogin 0");
+        FramesUntil(() => Main.IsPurchaseDLC("ez_horse"));
+        Assert.Contains("Purchase ez_horse: paid", output.ToString());
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.True(Find("Shop").activeSelf);
+        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_horse"));
+        FramesUntil(() => ServerGet("p2").Contains("ez_horse"));
+
+        Host.Invoke(() => Main.accountManager.ForcedUpdate(new List<string> { "ez_pro" }));
+        FramesUntil(() => ServerGet("p2").Contains("ez_pro"));
+        Host.Invoke(() => Main.myOfflineCertification.ResetCertification());
+        Cmd("Item_ez_pro PurchaseDLC");
+        Cmd("SelectAccountPopup OnClickLogin 0");
+        FramesUntil(() => output.ToString().Contains("Dialog: Notice | You already own the Pro version. [OK]"));
+        Assert.DoesNotContain("Purchase ez_pro", output.ToString());
+        Assert.True(Main.IsPurchaseUser());
+    }
+
+    [Fact]
+    public void ServerErrorsAndAbortCloseThePopup()
+    {
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "p");
+        Start();
+        PoserUserAccountManager.userKey = "stale";
+        Login("LoginPopup", 0);
+        FramesUntil(() => !Find("LoginPopup").activeSelf);
+        Assert.Contains("Request Finished with Error", output.ToString());
+        Assert.Equal(string.Empty, PoserUserAccountManager.userKey);
+        Assert.True(Find("StartMenu").activeSelf);
+        Assert.False(Certified);
+
+        StartServer();
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", new string('x', 129));
+        Login("StartMenu", 0);
+        Assert.Contains("Dialog: Login Error | Login failed. Please try again. [OK]", output.ToString());
+        Assert.False(Find("LoginPopup").activeSelf);
+        Assert.Contains("User No Exist", ServerGet(new string('x', 129)));
+
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "p");
+        Host.Invoke(() => { Main.accountManager.Login_Google(1); Main.accountManager.Abortconnect(); });
+        Assert.False(Find("LoginPopup").activeSelf);
+        Host.Invoke(() => { Main.accountManager.Login_Google(1); Main.accountManager.CloseThis(); });
+        Assert.False(Find("LoginPopup").activeSelf);
+        FramesUntil(() => output.ToString().Split("Request Aborted!").Length == 3);
+        Cmd("frame 20");
+        Assert.False(Certified);
+        Assert.True(Find("StartMenu").activeSelf);
+        Assert.Contains("User No Exist", ServerGet("p"));
+    }
+
+    [Fact]
+    public void ShopShowsItemsOwnershipAndLinks()
+    {
+        Start();
+        Cmd("MainManager OpenShop");
+        Assert.True(Find("Shop").activeSelf);
+        Assert.False(Find("RestorePurchase").activeSelf);
+        Assert.Equal("Fantasy Pack", Text("ez_fantasy_Name"));
+        Assert.Equal("73 poses and 84 props.", Text("ez_fantasy_Desc"));
+        Assert.Equal("25 weapons and 54 poses.", Text("ez_weapons_Desc"));
+        Assert.Equal("Pro Version", Text("ez_pro_Name"));
+        Assert.Equal("$1.99", Text("ez_fantasy_Price"));
+        Assert.Equal("$6.99", Text("ez_pro_dragon_Price"));
+        Assert.True(Find("ez_pro_dragon_Sale").activeSelf);
+        Assert.Equal("SALE", Text("ez_pro_dragon_SaleLabel"));
+        Assert.False(Find("ez_fantasy_Sale").activeSelf);
+        Assert.True(Find("ez_bicycle_New").activeSelf);
+        Assert.False(Find("ez_fantasy_New").activeSelf);
+        Assert.False(Find("ez_fantasy_Complete").activeSelf);
+
+        Host.Invoke(() => { Main.SuccessPurchaseDLC(1, true); Main.SuccessPurchaseDLC(3, true); });
+        Cmd("Shop Refresh");
+        Assert.True(Find("ez_fantasy_Complete").activeSelf);
+        Assert.False(Get<UIButton>("ez_fantasy_Purchase").isEnabled);
+        Assert.False(Find("ez_fantasy_PriceGroup").activeSelf);
+        Assert.True(Find("ez_weapons_PriceGroup").activeSelf);
+        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_horse"));
+        Assert.True(Find("Item_ez_pro_dragon").activeSelf);
+        Assert.Null(Get<PoserShop>("Shop").items[6]);
+        Assert.Null(Cmd("MainManager OpenShop"));
+
+        Cmd("Item_ez_pro PurchaseDLC");
+        Assert.True(Find("SelectAccountPopup").activeSelf);
+        Cmd("SelectAccountPopup OnClickClose");
+        Main.myOfflineCertification.isSuccessCertification = true;
+        Cmd("Item_ez_weapons PurchaseDLC");
+        Cmd("Item_ez_fantasy PurchaseDLC");
+        Assert.Contains("Purchase ez_weapons: not paid", output.ToString());
+        Assert.DoesNotContain("Purchase ez_fantasy", output.ToString());
+        Assert.False(Main.IsPurchaseDLC("ez_weapons"));
+        Assert.True(Find("ez_weapons_PriceGroup").activeSelf);
+        Assert.False(Find("SelectAccountPopup").activeSelf);
+
+        string[] links = { "ez_pro", "", "ez_fantasy", "https://youtu.be/exampleVideo1", "ez_weapons", "https://youtu.be/exampleVideo2", "ez_horse", "https://youtu.be/exampleVideo3", "ez_dragon", "https://youtu.be/exampleVideo4", "ez_pro_dragon", "https://youtu.be/exampleVideo4", "ez_bicycle", "http://help.example/20" };
+        for (int i = 0; i < links.Length; i += 2)
+        {
+            Cmd("Item_" + links[i] + " OpenDetail");
+            Assert.EndsWith("OpenURL: " + links[i + 1] + Environment.NewLine, output.ToString());
+        }
+        Cmd("key Escape");
+        Assert.False(Find("Shop").activeSelf);
+    }
+
+    /// <summary>StartVideoAds and FreeModeRemainTime through the load-model popup.</summary>
+    [Fact]
+    public void RewardedAdStartsFreePeriodThatCountsDown()
+    {
+        Start();
+        Cmd("LoadModelPopup openPopup 0,0");
+        Assert.True(Find("Human_4_Lock").activeSelf);
+        Cmd("LoadModelPopup OnClickWatchAds");
+        Assert.Contains("Rewarded video: not rewarded", output.ToString());
+        Assert.True(Find("Human_4_Lock").activeSelf);
+        Assert.Equal(0f, Main.FreeModeRemainTime_MainPresetAndProps());
+        Assert.Equal("Watch Ads", Text("WatchAds"));
+
+        AdMobManager.rewardNextVideo = true;
+        Cmd("LoadModelPopup OnClickWatchAds");
+        Assert.False(Find("Human_4_Lock").activeSelf);
+        Assert.True(Find("Human_10_Lock").activeSelf);
+        Assert.Equal(0f, Main.FreeModeRemainTime_ShoeProp());
+        Cmd("frame 60");
+        Assert.Equal("09:58", Text("WatchAds"));
+        Assert.InRange(Main.FreeModeRemainTime_MainPresetAndProps(), 598.9f, 599f);
+
+        Host.Frame(600f);
+        Assert.Equal(0f, Main.FreeModeRemainTime_MainPresetAndProps());
+        Assert.Equal("Watch Ads", Text("WatchAds"));
+        Cmd("LoadModelPopup OnClickTap 0");
+        Assert.True(Find("Human_4_Lock").activeSelf);
+    }
+}

@@ -14,20 +14,7 @@ public class PoserDragonController : MonoBehaviour
 
 	void Awake()
 	{
-		FindAllChild(RootHip);
-	}
-
-	public void FindAllChild(GameObject _parent)
-	{
-		for (int i = 0; i < _parent.transform.childCount; ++i)
-		{
-			GameObject child = _parent.transform.GetChild(i).gameObject;
-
-			if (child.name.Contains("highlight_") == false)
-				myJointList.Add(child);
-
-			FindAllChild(child);
-		}
+		poserModelController.FindAllChild(RootHip, myJointList);
 	}
 
 	public void FillCurPose(out DragonPoseData _pOutData)

@@ -20,24 +20,24 @@ public class poserModelController : MonoBehaviour
 
 	void Awake()
 	{
-		FindAllChild(RootHip);
+		FindAllChild(RootHip, myJointList);
 		myHighlights = GetComponentsInChildren<PoserHighlightController>();
 	}
 
 	/// <summary>
 	/// Depth-first, parent before children; highlight objects are left out but their children
-	/// are still walked.
+	/// are still walked. The dragon builds its joint list the same way.
 	/// </summary>
-	public void FindAllChild(GameObject _parent)
+	public static void FindAllChild(GameObject _parent, List<GameObject> _joints)
 	{
 		for (int i = 0; i < _parent.transform.childCount; ++i)
 		{
 			GameObject child = _parent.transform.GetChild(i).gameObject;
 
 			if (child.name.Contains("highlight_") == false)
-				myJointList.Add(child);
+				_joints.Add(child);
 
-			FindAllChild(child);
+			FindAllChild(child, _joints);
 		}
 	}
 

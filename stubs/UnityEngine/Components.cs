@@ -30,8 +30,6 @@ namespace UnityEngine
 				isOwnMaterial = true;
 			}
 		}
-
-		public Material sharedMaterial { get { return myMaterial; } set { myMaterial = value; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -115,20 +113,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object
-	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-	}
+	public class Texture : Object { }
 
 	public class Animator : Behaviour
 	{
@@ -147,32 +132,16 @@ namespace UnityEngine
 
 	public class HumanPoseHandler
 	{
-		Avatar myAvatar;
-		Transform myRoot;
-		Vector3 lastBodyPosition;
-		Quaternion lastBodyRotation = Quaternion.identity;
-
-		// The muscles of the last pose set.
+		// The muscles of the last pose set: there is no body to move.
 		public float[] lastMuscles = new float[HumanTrait.MuscleCount];
 
 		public HumanPoseHandler(Avatar avatar, Transform root)
 		{
-			myAvatar = avatar;
-			myRoot = root;
 		}
 
 		public void SetHumanPose(ref HumanPose humanPose)
 		{
-			lastBodyPosition = humanPose.bodyPosition;
-			lastBodyRotation = humanPose.bodyRotation;
 			lastMuscles = (float[])humanPose.muscles.Clone();
-		}
-
-		public void GetHumanPose(ref HumanPose humanPose)
-		{
-			humanPose.bodyPosition = lastBodyPosition;
-			humanPose.bodyRotation = lastBodyRotation;
-			humanPose.muscles = (float[])lastMuscles.Clone();
 		}
 	}
 

@@ -162,8 +162,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static bool operator ==(Color p, Color q) { return p.r == q.r && p.g == q.g && p.b == q.b && p.a == q.a; }
 		public static bool operator !=(Color p, Color q) { return !(p == q); }
@@ -180,9 +178,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { myCenter = center; myExtents = size * 0.5f; }
 
-		public Vector3 center { get { return myCenter; } set { myCenter = value; } }
-		public Vector3 size { get { return myExtents * 2f; } set { myExtents = value * 0.5f; } }
-		public Vector3 extents { get { return myExtents; } set { myExtents = value; } }
 		public Vector3 min { get { return myCenter - myExtents; } }
 		public Vector3 max { get { return myCenter + myExtents; } }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
 		public static int width { get { return curWidth; } }
 		public static int height { get { return curHeight; } }
 		// The stand-in device's pixel density.
-		public static float dpi { get { return 420f; } }
 		public static Resolution currentResolution { get { return new Resolution { width = deviceWidth, height = deviceHeight }; } }
 
 		public static void SetResolution(int width, int height, bool fullscreen)
@@ -82,8 +81,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 
 	public class TextAsset : Object
@@ -91,7 +88,6 @@ namespace UnityEngine
 		public TextAsset(string text) { this.text = text; }
 
 		public string text { get; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public static class Resources

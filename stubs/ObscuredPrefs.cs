@@ -58,7 +58,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static void Save()
         {
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "prefs.json"), JsonMapper.ToJson(Values));
+            Dictionary<string, string> values = Values;
+            File.WriteAllText(myPath, JsonMapper.ToJson(values));
         }
     }
 }

@@ -7,13 +7,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 
 	public static class Application
@@ -50,7 +44,7 @@ namespace UnityEngine
 
 		public static int width { get { return curWidth; } }
 		public static int height { get { return curHeight; } }
-		// The stand-in device's pixel density.
+		// The device's own resolution; SetResolution changes only width and height.
 		public static Resolution currentResolution { get { return new Resolution { width = deviceWidth, height = deviceHeight }; } }
 
 		public static void SetResolution(int width, int height, bool fullscreen)

@@ -78,8 +78,8 @@ namespace pridelio
     {
         /// <summary>
         /// Reads the XML text asset at a Resources path: one T per row element, each child element
-        /// filling the property or field of the same name. Both flags are false at every call, so
-        /// only the plain Resources path is read.
+        /// filling the property of the same name. Both flags are false at every call, so only the
+        /// plain Resources path is read.
         /// </summary>
         public static List<T> Read<T>(string _path, bool _bEncrypted, bool _bExternalFile) where T : new()
         {
@@ -93,18 +93,9 @@ namespace pridelio
                 foreach (XElement cell in row.Elements())
                 {
                     PropertyInfo property = typeof(T).GetProperty(cell.Name.LocalName);
-                    FieldInfo field = typeof(T).GetField(cell.Name.LocalName);
-                    Type type = property != null ? property.PropertyType : field?.FieldType;
-
-                    if (type == null)
-                        continue;
-
-                    object value = type.IsEnum ? Enum.Parse(type, cell.Value) : Convert.ChangeType(cell.Value, type, CultureInfo.InvariantCulture);
 
                     if (property != null)
-                        property.SetValue(item, value);
-                    else
-                        field.SetValue(item, value);
+                        property.SetValue(item, Convert.ChangeType(cell.Value, property.PropertyType, CultureInfo.InvariantCulture));
                 }
 
                 list.Add(item);

@@ -12,10 +12,4 @@ public class PoserModelPosePopupManager : MonoBehaviour
         curKind = _kind;
         gameObject.SetActive(true);
     }
-
-    public void ClosePopup()
-    {
-        gameObject.SetActive(false);
-        poserMainManager.instance.popupsBG.SetActive(false);
-    }
 }

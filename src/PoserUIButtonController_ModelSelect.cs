@@ -8,11 +8,12 @@ public class PoserUIButtonController_ModelSelect : MonoBehaviour
 	public poserLoadModelPopupController myParent;
 	public GameObject lockIcon;
 
-	public int myIndex;
-	public bool isProOnly;
-	public bool isLock;
+	// Set by the scene and the load-model popup only, as they decide what is locked.
+	internal int myIndex;
+	internal bool isProOnly;
+	internal bool isLock;
 
-	public void SetLock(bool _bLock)
+	internal void SetLock(bool _bLock)
 	{
 		isLock = _bLock;
 		lockIcon.SetActive(_bLock);

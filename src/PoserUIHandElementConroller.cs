@@ -11,17 +11,16 @@ public class PoserUIHandElementConroller : MonoBehaviour
 	public GameObject selectFrame;
 
 	public GameObject myParent;
-	public int myCategory;
 	public int myType;
-	public int myIndex;
 
-	public bool isLock;
-	public bool isProOnly;
+	// Set by the popup that holds the slot only, as it decides what is locked.
+	internal int myIndex;
+	internal bool isLock;
+	internal bool isProOnly;
 
-	public void InitPropElement(GameObject _parent, int _category, int _index, bool _isLock, string _iconBaseName, bool _isProOnly)
+	internal void InitPropElement(GameObject _parent, int _category, int _index, bool _isLock, string _iconBaseName, bool _isProOnly)
 	{
 		myParent = _parent;
-		myCategory = _category;
 		myIndex = _index;
 
 		myIcon.spriteName = _iconBaseName + string.Format("{0:00}", _index + 1);
@@ -34,7 +33,7 @@ public class PoserUIHandElementConroller : MonoBehaviour
 	/// <summary>
 	/// A pro-only slot shows only the pro mark, since an ad does not open it.
 	/// </summary>
-	public void Refresh(bool _isLock, bool _isProOnly)
+	internal void Refresh(bool _isLock, bool _isProOnly)
 	{
 		isLock = _isLock;
 		isProOnly = _isProOnly;

@@ -156,7 +156,9 @@ public partial class poserMainManager : MonoBehaviour
         return false;
     }
 
-    public void SuccessPurchase(bool _bPurchased)
+    // The purchase, load and shoe members are internal: the app calls them only behind its own
+    // purchase, lock and ad checks.
+    internal void SuccessPurchase(bool _bPurchased)
     {
         myOptionData.bPurchased = _bPurchased;
         myOfflineCertification.hasProVersion = _bPurchased;
@@ -166,7 +168,7 @@ public partial class poserMainManager : MonoBehaviour
     /// <summary>
     /// _index 1 to 5 is DLC1 to DLC5; another index changes nothing but still saves.
     /// </summary>
-    public void SuccessPurchaseDLC(int _index, bool _bPurchased)
+    internal void SuccessPurchaseDLC(int _index, bool _bPurchased)
     {
         switch (_index)
         {
@@ -183,7 +185,7 @@ public partial class poserMainManager : MonoBehaviour
     /// <summary>
     /// _index 101 is Set1 (pro horse), 102 Set2 (pro dragon).
     /// </summary>
-    public void SuccessPurchaseSet(int _index, bool _bPurchased)
+    internal void SuccessPurchaseSet(int _index, bool _bPurchased)
     {
         if (_index == 101)
             myOptionData.isPurchaseSet1 = myOfflineCertification.hasSet1 = _bPurchased;
@@ -201,7 +203,7 @@ public partial class poserMainManager : MonoBehaviour
     /// <summary>
     /// Loads the figures and horses of the saved project, when there is one.
     /// </summary>
-    public void LoadFile_ProjectData()
+    internal void LoadFile_ProjectData()
     {
         string path = Path.Combine(Application.persistentDataPath, PROJECT_FILE);
         if (!File.Exists(path))
@@ -290,7 +292,7 @@ public partial class poserMainManager : MonoBehaviour
         return System.Math.Max(0f, freeEndTime_ShoeProp - Time.time);
     }
 
-    public void OpenSelectStartingPosePopup(int _modelID)
+    internal void OpenSelectStartingPosePopup(int _modelID)
     {
         startPosePopup.OpenPopup(_modelID);
     }
@@ -298,7 +300,7 @@ public partial class poserMainManager : MonoBehaviour
     /// <summary>
     /// Loads a figure of that model. There is no start pose data, so _startPose is not used.
     /// </summary>
-    public poserModelController LoadNewModel(int _modelID, int _startPose)
+    internal poserModelController LoadNewModel(int _modelID, int _startPose)
     {
         poserModelController model = AddObject<poserModelController>("PoserModel");
         model.uniqueID = myOptionData.curUniqueSeed++;
@@ -309,7 +311,7 @@ public partial class poserMainManager : MonoBehaviour
         return model;
     }
 
-    public void ChangeNewModel(int _modelID)
+    internal void ChangeNewModel(int _modelID)
     {
         if (curSelectedModel == null)
         {
@@ -323,7 +325,7 @@ public partial class poserMainManager : MonoBehaviour
 
     // The flags and the last int of the LoadNew* methods are kept for their callers; nothing
     // defines what they do, so they are not used.
-    public poserHorseController LoadNewHorse(int _horseID, bool _bFlag1, bool _bFlag2, int _option)
+    internal poserHorseController LoadNewHorse(int _horseID, bool _bFlag1, bool _bFlag2, int _option)
     {
         poserHorseController horse = AddObject<poserHorseController>("PoserHorse");
         horse.uniqueID = myOptionData.curUniqueSeed++;
@@ -334,7 +336,7 @@ public partial class poserMainManager : MonoBehaviour
         return horse;
     }
 
-    public void LoadNewDragon(int _dragonID, bool _bFlag, int _option)
+    internal void LoadNewDragon(int _dragonID, bool _bFlag, int _option)
     {
         PoserDragonController dragon = AddObject<PoserDragonController>("PoserDragon");
         dragon.uniqueID = myOptionData.curUniqueSeed++;
@@ -343,7 +345,7 @@ public partial class poserMainManager : MonoBehaviour
         SelectNewObject(UI_CATEGORY.DRAGON, _dragonID, dragon.uniqueID);
     }
 
-    public void LoadNewVehicle(int _vehicleIndex, bool _bFlag, int _option)
+    internal void LoadNewVehicle(int _vehicleIndex, bool _bFlag, int _option)
     {
         PoserVehicleController vehicle = AddObject<PoserVehicleController>("PoserVehicle");
         vehicle.uniqueID = myOptionData.curUniqueSeed++;
@@ -385,13 +387,13 @@ public partial class poserMainManager : MonoBehaviour
     /// <summary>
     /// Shows that shoe on the selected figure; SetChangeShoeAccept keeps it.
     /// </summary>
-    public void SetChangeShoe(int _index)
+    internal void SetChangeShoe(int _index)
     {
         curShoeIndex = _index;
         curSelectedModel.ShowShoe(_index);
     }
 
-    public void SetChangeShoeAccept()
+    internal void SetChangeShoeAccept()
     {
         if (curShoeIndex < 0)
             return;

@@ -14,7 +14,7 @@ public class poserPopupStartPoseManager : MonoBehaviour
 
 	int curModelID;
 
-	public void OpenPopup(int _modelID)
+	internal void OpenPopup(int _modelID)
 	{
 		curModelID = _modelID;
 		gameObject.SetActive(true);

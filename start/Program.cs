@@ -2,9 +2,11 @@
 // scene (PoserScene), runs its frames and reads one command a line from standard input.
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using BestHTTP;
 using UnityEngine;
 
 public static class Program
@@ -25,11 +27,16 @@ public static class Program
 }
 
 /// <summary>
-/// The typed commands: OBJECT METHOD [ARG], set OBJECT FIELD VALUE, frame [N], key KEY,
+/// The typed commands: OBJECT METHOD [ARG], set OBJECT FIELD VALUE, frame [N|wait], key KEY,
 /// screen W H, show OBJECT. Each command is followed by one frame, as the engine never stops.
 /// </summary>
 public static class PoserCommands
 {
+    const BindingFlags instanceField = BindingFlags.Instance | BindingFlags.Public;
+
+    // Public members of the first commit that the app calls only behind its purchase check.
+    static readonly string[] refused = { "ForcedUpdate" };
+
     public static string Run(string _line)
     {
         string[] words = _line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -41,14 +48,22 @@ public static class PoserCommands
         {
             switch (words[0])
             {
-                case "frame": frames = words.Length > 1 ? int.Parse(words[1]) : 1; break;
+                case "frame":
+                    if (words.Length > 1 && words[1] == "wait")
+                        WaitForServer();
+                    else
+                        frames = words.Length > 1 ? int.Parse(words[1]) : 1;
+                    break;
                 case "key": Host.PressKey(Enum.Parse<KeyCode>(words[1])); break;
                 case "screen": Host.SetScreen(int.Parse(words[1]), int.Parse(words[2])); break;
                 case "show": result = Show(Find(words[1]).transform, string.Empty); break;
                 case "set":
+                    // Instance fields only, as a slider or a text box sets them.
                     string[] fieldWords = words[2].Split(' ', 2);
-                    Component owner = Find(words[1]).GetComponents<Component>().First(c => c.GetType().GetField(fieldWords[0]) != null);
-                    FieldInfo field = owner.GetType().GetField(fieldWords[0]);
+                    Component owner = Find(words[1]).GetComponents<Component>().FirstOrDefault(c => c.GetType().GetField(fieldWords[0], instanceField) != null);
+                    if (owner == null)
+                        throw new ArgumentException("no field " + fieldWords[0] + " on " + words[1]);
+                    FieldInfo field = owner.GetType().GetField(fieldWords[0], instanceField);
                     Host.Invoke(() => field.SetValue(owner, Parse(fieldWords.Length > 1 ? fieldWords[1] : string.Empty, field.FieldType)));
                     break;
                 default: result = Call(Find(words[0]), words[1], words.Length > 2 ? words[2] : null); break;
@@ -67,11 +82,26 @@ public static class PoserCommands
     }
 
     /// <summary>
+    /// Runs frames until the account server's pending answers have been handled, at most 10 s.
+    /// </summary>
+    static void WaitForServer()
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (HTTPManager.PendingRequests > 0 && watch.ElapsedMilliseconds < 10000)
+        {
+            Host.Frame();
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    /// <summary>
     /// Calls a public method of a component on the object, as a button click does; a comma list
     /// fills a method of several parameters, missing ones take their defaults.
     /// </summary>
     static string Call(GameObject _target, string _method, string _arg)
     {
+        if (refused.Contains(_method))
+            return "error: " + _method + " is not reached by a touch";
         foreach (Component c in _target.GetComponents<Component>())
         {
             foreach (MethodInfo m in c.GetType().GetMethods().Where(m => m.Name == _method))

@@ -9,9 +9,9 @@ using UnityEngine;
 
 namespace BestHTTP
 {
-    public enum HTTPMethods { Get, Head, Post, Put, Delete, Patch }
+    public enum HTTPMethods { Post }
 
-    public enum HTTPRequestStates { Initial, Queued, Processing, Finished, Error, Aborted, ConnectionTimedOut, TimedOut }
+    public enum HTTPRequestStates { Processing, Finished, Error, Aborted, ConnectionTimedOut, TimedOut }
 
     public delegate void OnRequestFinishedDelegate(HTTPRequest _request, HTTPResponse _response);
 
@@ -66,8 +66,10 @@ namespace BestHTTP
             if (delegator == null)
             {
                 delegator = new GameObject("HTTPUpdateDelegator").AddComponent<HTTPUpdateDelegator>();
+                HTTPManager.PendingRequests = 0;
             }
             myDelegator = delegator;
+            HTTPManager.PendingRequests++;
             State = HTTPRequestStates.Processing;
             Task.Run(Run);
             return this;
@@ -136,6 +138,7 @@ namespace BestHTTP
             while (finished.TryDequeue(out HTTPRequest request))
             {
                 request.CallBack();
+                HTTPManager.PendingRequests--;
             }
         }
     }
@@ -156,5 +159,9 @@ namespace BestHTTP
     public static class HTTPManager
     {
         public static HTTPLogger Logger { get; } = new HTTPLogger();
+
+        // Requests whose callback has not run yet; one sent from a callback counts before that
+        // callback's request is done, so a chain of requests never reads 0.
+        public static int PendingRequests { get; internal set; }
     }
 }

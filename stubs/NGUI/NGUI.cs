@@ -9,7 +9,6 @@ public class UIRect : MonoBehaviour
         public float relative;
         public int absolute;
 
-        public AnchorPoint() { }
         public AnchorPoint(float _relative) { relative = _relative; }
     }
 
@@ -92,12 +91,7 @@ public class UIWidget : UIRect
     public int height
     {
         get { return mHeight; }
-        set
-        {
-            if (keepAspectRatio == AspectRatioSource.BasedOnHeight && mHeight > 0)
-                mWidth = (int)System.Math.Round((double)value * mWidth / mHeight);
-            mHeight = value;
-        }
+        set { mHeight = value; }
     }
 
     protected override void OnAnchor(float _width, float _height)
@@ -139,13 +133,9 @@ public class UIPanel : UIRect
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    // Cells per row; 0 puts every child in one row.
-    public int maxPerLine;
 
     /// <summary>
-    /// Puts the active children in cells, in child order: left to right, then row by row
-    /// downwards.
+    /// Puts the active children in cells of one row, in child order, left to right.
     /// </summary>
     public void Reposition()
     {
@@ -157,9 +147,7 @@ public class UIGrid : MonoBehaviour
             if (!child.gameObject.activeSelf)
                 continue;
 
-            int x = maxPerLine > 0 ? index % maxPerLine : index;
-            int y = maxPerLine > 0 ? index / maxPerLine : 0;
-            child.localPosition = new Vector3(x * cellWidth, -y * cellHeight, child.localPosition.z);
+            child.localPosition = new Vector3(index * cellWidth, 0f, child.localPosition.z);
             ++index;
         }
     }

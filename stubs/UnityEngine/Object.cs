@@ -30,16 +30,11 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 
-		public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
+		public static GameObject Instantiate(GameObject original, Transform parent)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src is null)
-				return (T)original.MemberwiseClone();
-			var map = new Dictionary<object, object>();
-			GameObject copy = Host.Clone(src, map);
+			GameObject copy = Host.Clone(original, new Dictionary<object, object>());
 			copy.transform.SetParent(parent, false);
-			return (T)map[original];
+			return copy;
 		}
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -51,7 +46,6 @@ namespace UnityEngine
 		internal bool active = true;
 		Transform myTransform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string _name, bool _inScene)
 		{
@@ -263,7 +257,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (worldPositionStays)

@@ -368,6 +368,15 @@ public partial class poserMainManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The control-mode switch (PoserSwitchButton) tells the mode it moved to.
+    /// </summary>
+    void OnClickSwitchButton(int _mode)
+    {
+        if (_mode != (int)curControlMode)
+            OnClickChangeWorkMode();
+    }
+
+    /// <summary>
     /// Only the object of that category and id stays selected; other categories select nothing.
     /// </summary>
     public void SelectObject(int _category, int _uniqueID)

@@ -51,10 +51,23 @@ public static class PoserScene
         main.spriteControlModeIcon = Add<UISprite>(main.underMainMenu, "ControlModeIcon");
 
         BuildTabPopups(root);
-        BuildSmallParts(root);
+        PoserSwitchButton switchButton = BuildSmallParts(root);
 
-        Add<PresetHorseController>(root, "HorsePreset");
+        // A stored pose of the placeholder horse rig: a rotation for each joint in its list order
+        // (pelvis, spine, neck, jaw, seat, stirrups, legs), the stirrups a little forward.
+        PresetHorseController preset = Add<PresetHorseController>(root, "HorsePreset");
+        preset.listJoints = new List<Vector3>
+        {
+            new Vector3(5f, 0f, 0f), new Vector3(355f, 0f, 0f), new Vector3(20f, 0f, 0f), new Vector3(10f, 0f, 0f), Vector3.zero,
+            new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, 350f), new Vector3(30f, 0f, 0f), new Vector3(330f, 0f, 0f)
+        };
+        preset.StirrupPositionLeft = new Vector3(-0.3f, -0.4f, 0.1f);
+        preset.StirrupPositionRight = new Vector3(0.3f, -0.4f, 0.1f);
+        preset.StirrupScaleLeft = preset.StirrupScaleRight = Vector3.one;
+
         root.SetActive(true);
+        // The control-mode switch starts on the current mode and tells the main manager.
+        switchButton.SetInit(main.gameObject, (int)main.curControlMode);
         Host.Frame();
     }
 
@@ -235,7 +248,7 @@ public static class PoserScene
             wing.myJointTabs.Add(TabElement(wing.gameObject, "WingEditPopup_Joint" + i));
     }
 
-    static void BuildSmallParts(GameObject _root)
+    static PoserSwitchButton BuildSmallParts(GameObject _root)
     {
         PoserSwitchButton switchButton = Add<PoserSwitchButton>(_root, "SwitchButton");
         switchButton.labelButtonName = FixedLabel(switchButton.gameObject, "SwitchLabel").GetComponent<PoserFixedString>();
@@ -255,6 +268,7 @@ public static class PoserScene
         scrollShow.log = Add<UILabel>(scrollShow.gameObject, "ScrollLog");
 
         Add<AsteroidScript>(_root, "Asteroid");
+        return switchButton;
     }
 
     static void RegisterPrefabs()
@@ -274,7 +288,7 @@ public static class PoserScene
         GameObject element = Prefab("SelectorElement");
         element.AddComponent<UISprite>();
         element.AddComponent<UIButton>();
-        element.AddComponent<poserTabElementController>().toggleOnOffSprite = Add<UISprite>(element, "Check");
+        element.AddComponent<poserTabElementController>().toggleOnOffSprite = Add<UISprite>(element, "Check", false);
 
         GameObject model = Prefab("PoserModel");
         poserModelController figure = model.AddComponent<poserModelController>();

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -125,6 +126,14 @@ public static class PoserCommands
             return _text;
         if (_type.IsEnum)
             return Enum.Parse(_type, _text);
+        if (_type == typeof(Vector3))
+        {
+            float[] v = _text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
+        }
+        // No art is shipped: a material is a new one of that name.
+        if (_type == typeof(Material))
+            return new Material((Shader)null) { name = _text };
         if (_type == typeof(GameObject))
             return Find(_text);
         if (typeof(Component).IsAssignableFrom(_type))
@@ -144,7 +153,7 @@ public static class PoserCommands
                 list.Add(Parse(item.Trim(), _type.GetGenericArguments()[0]));
             return list;
         }
-        return Convert.ChangeType(_text, _type, System.Globalization.CultureInfo.InvariantCulture);
+        return Convert.ChangeType(_text, _type, CultureInfo.InvariantCulture);
     }
 
     static string Format(object _value)
@@ -155,26 +164,29 @@ public static class PoserCommands
     }
 
     /// <summary>
-    /// The first object of that name in the scene, searched through inactive objects too.
+    /// An object of the scene, searched through inactive objects too, in tree order: NAME#N is
+    /// the N-th object of that name, a plain name the first.
     /// </summary>
     public static GameObject Find(string _name)
     {
+        string[] parts = _name.Split('#');
+        int n = parts.Length > 1 ? int.Parse(parts[1]) : 1;
         foreach (GameObject root in Host.Roots)
         {
-            Transform found = Find(root.transform, _name);
+            Transform found = Find(root.transform, parts[0], ref n);
             if (found != null)
                 return found.gameObject;
         }
         throw new ArgumentException("no object " + _name);
     }
 
-    static Transform Find(Transform _parent, string _name)
+    static Transform Find(Transform _parent, string _name, ref int _n)
     {
-        if (_parent.name == _name)
+        if (_parent.name == _name && --_n == 0)
             return _parent;
         for (int i = 0; i < _parent.childCount; i++)
         {
-            Transform found = Find(_parent.GetChild(i), _name);
+            Transform found = Find(_parent.GetChild(i), _name, ref _n);
             if (found != null)
                 return found;
         }

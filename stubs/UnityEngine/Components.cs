@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: renderers, meshes, colliders, materials, textures, Animator and the humanoid pose.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -127,8 +128,8 @@ namespace UnityEngine
 
 	public class HumanPoseHandler
 	{
-		// The muscles of the last pose set: there is no body to move.
-		public float[] lastMuscles = new float[HumanTrait.MuscleCount];
+		// There is no body to move: each muscle whose value changes is printed instead.
+		float[] lastMuscles = new float[HumanTrait.MuscleCount];
 
 		public HumanPoseHandler(Avatar avatar, Transform root)
 		{
@@ -136,6 +137,11 @@ namespace UnityEngine
 
 		public void SetHumanPose(ref HumanPose humanPose)
 		{
+			for (int i = 0; i < lastMuscles.Length; i++)
+			{
+				if (humanPose.muscles[i] != lastMuscles[i])
+					Debug.Log(string.Format(CultureInfo.InvariantCulture, "Muscle {0} {1}: {2}", i, HumanTrait.MuscleName[i], humanPose.muscles[i]));
+			}
 			lastMuscles = (float[])humanPose.muscles.Clone();
 		}
 	}

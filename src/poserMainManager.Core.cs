@@ -27,6 +27,7 @@ public partial class poserMainManager : MonoBehaviour
     const float FREE_MODE_SECONDS = 600f;
     const string SETUP_FILE = "setup.json";
     const string PROJECT_FILE = "project.json";
+    const string START_POSE_FILE = "StartPoses";
 
     public PoserStartMenu startMenu;
     public PoserSelectAccountPopup selectAccountPopup;
@@ -69,6 +70,9 @@ public partial class poserMainManager : MonoBehaviour
 
     List<xmlSystemStrings> mySystemStrings;
 
+    // For each start pose, a rotation for each joint of a figure's joint list.
+    List<List<Vector3>> myStartPoses;
+
     // Time.time at which each ad-granted free period ends.
     float freeEndTime_MainPresetAndProps;
     float freeEndTime_ShoeProp;
@@ -87,6 +91,7 @@ public partial class poserMainManager : MonoBehaviour
         myOfflineCertification = new poserCertificationInfo();
 
         mySystemStrings = MonoXmlParser.Read<xmlSystemStrings>("xmlData/SystemStrings", false, false);
+        myStartPoses = JsonMapper.ToObject<List<List<Vector3>>>((Resources.Load(START_POSE_FILE) as TextAsset).text);
     }
 
     void Start()
@@ -135,9 +140,12 @@ public partial class poserMainManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A pro set holds the pro version and its pack.
+    /// </summary>
     public bool IsPurchaseUser()
     {
-        return myOptionData.bPurchased;
+        return myOptionData.bPurchased || myOptionData.isPurchaseSet1 || myOptionData.isPurchaseSet2;
     }
 
     public bool IsPurchaseDLC(string _code)
@@ -146,8 +154,8 @@ public partial class poserMainManager : MonoBehaviour
         {
             case PRODUCTS_ID.ez_fantasy: return myOptionData.isPurchaseDLC1;
             case PRODUCTS_ID.ez_weapons: return myOptionData.isPurchaseDLC2;
-            case PRODUCTS_ID.ez_horse: return myOptionData.isPurchaseDLC3;
-            case PRODUCTS_ID.ez_dragon: return myOptionData.isPurchaseDLC4;
+            case PRODUCTS_ID.ez_horse: return myOptionData.isPurchaseDLC3 || myOptionData.isPurchaseSet1;
+            case PRODUCTS_ID.ez_dragon: return myOptionData.isPurchaseDLC4 || myOptionData.isPurchaseSet2;
             case PRODUCTS_ID.ez_bicycle: return myOptionData.isPurchaseDLC5;
             case PRODUCTS_ID.ez_pro_horse: return myOptionData.isPurchaseSet1;
             case PRODUCTS_ID.ez_pro_dragon: return myOptionData.isPurchaseSet2;
@@ -298,7 +306,7 @@ public partial class poserMainManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads a figure of that model. There is no start pose data, so _startPose is not used.
+    /// Loads a figure of that model in that start pose.
     /// </summary>
     internal poserModelController LoadNewModel(int _modelID, int _startPose)
     {
@@ -306,6 +314,10 @@ public partial class poserMainManager : MonoBehaviour
         model.uniqueID = myOptionData.curUniqueSeed++;
         model.modelID = _modelID;
         myLoadedModelList.Add(model);
+
+        List<Vector3> pose = myStartPoses[_startPose];
+        for (int i = 0; i < pose.Count; ++i)
+            model.myJointList[i].transform.localEulerAngles = pose[i];
 
         SelectNewObject(UI_CATEGORY.MODEL, _modelID, model.uniqueID);
         return model;

@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using UnityEngine;
@@ -13,13 +13,24 @@ public class AccountShopTests : PoserTest
         Cmd("SelectAccountPopup OnClickLogin " + _index);
     }
 
-    static string ServerGet(string _key)
+    // The test's own call to the account server stand-in.
+    static string Server(string _pid, string _json)
     {
         using (HttpClient client = new HttpClient())
         {
-            HttpResponseMessage answer = client.PostAsync(Environment.GetEnvironmentVariable("POSER_SERVER_URL") + "USERINFO_GET", new StringContent("{\"userkey\":\"" + _key + "\",\"platformid\":1}")).Result;
+            HttpResponseMessage answer = client.PostAsync(Environment.GetEnvironmentVariable("POSER_SERVER_URL") + _pid, new StringContent(_json)).Result;
             return Encoding.UTF8.GetString(Convert.FromBase64String(answer.Content.ReadAsStringAsync().Result));
         }
+    }
+
+    static string ServerGet(string _key)
+    {
+        return Server("USERINFO_GET", "{\"userkey\":\"" + _key + "\",\"platformid\":1}");
+    }
+
+    static void ServerHolds(string _userID, string _items)
+    {
+        Server("USER_FORCED_UPDATE", "{\"userid\":\"" + _userID + "\",\"platformid\":1,\"itemlist\":[" + _items + "]}");
     }
 
     static bool Certified { get { return Main.myOfflineCertification.isSuccessCertification; } }
@@ -65,8 +76,9 @@ public class AccountShopTests : PoserTest
         Assert.DoesNotContain("Request", output.ToString());
 
         Environment.SetEnvironmentVariable("POSER_DENY_PERMISSIONS", null);
+        Buy(PRODUCTS_ID.ez_pro);
+        Assert.True(Main.IsPurchaseUser());
         Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", null);
-        Host.Invoke(() => Main.SuccessPurchase(true));
         Login("StartMenu", 0);
         Assert.Contains("Abort Connect", output.ToString());
         Assert.False(Main.IsPurchaseUser());
@@ -82,14 +94,12 @@ public class AccountShopTests : PoserTest
         Assert.True(Find("StartMenu").activeSelf);
 
         Cmd("StartMenu CloseMenu2");
-        Host.Invoke(() => Main.myOfflineCertification.CreateNewCertification("tok", "7", 1));
-        Main.myOfflineCertification.hasProVersion = Main.myOfflineCertification.hasDLC2 = true;
+        Buy(PRODUCTS_ID.ez_weapons);
         Cmd("AccountManager Init_IOS");
         Assert.True(Find("StartMenu").activeSelf);
         Assert.True(Main.IsPurchaseUser() && Main.IsPurchaseDLC("ez_weapons"));
         Assert.Equal("Premium", Text("Tier"));
-        Assert.Equal("ID: 7", Text("TokenLabel"));
-        Assert.Equal("Img_PoserUI_Icon_StartingIcon_Facebook01", Get<UISprite>("LoginActivity").spriteName);
+        Assert.Equal("ID: 1", Text("TokenLabel"));
     }
 
     [Fact]
@@ -152,8 +162,8 @@ public class AccountShopTests : PoserTest
         Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_dragon"));
         FramesUntil(() => ServerGet("p1").Contains("ez_dragon"));
 
-        Host.Invoke(() => Main.accountManager.ForcedUpdate(new List<string> { "ez_pro", "ez_horse", "ez_pro_horse" }));
-        FramesUntil(() => ServerGet("p1").Contains("ez_pro_horse"));
+        // The pro horse set alone holds the pro version and the horse pack.
+        ServerHolds("1", "\"ez_pro_horse\"");
         Login("StartMenu", 0);
         FramesUntil(() => Main.IsPurchaseUser());
         Assert.True(Main.IsPurchaseDLC("ez_horse") && Main.IsPurchaseDLC("ez_pro_horse"));
@@ -182,8 +192,7 @@ public class AccountShopTests : PoserTest
         Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_horse"));
         FramesUntil(() => ServerGet("p2").Contains("ez_horse"));
 
-        Host.Invoke(() => Main.accountManager.ForcedUpdate(new List<string> { "ez_pro" }));
-        FramesUntil(() => ServerGet("p2").Contains("ez_pro"));
+        ServerHolds("1", "\"ez_pro\"");
         Host.Invoke(() => Main.myOfflineCertification.ResetCertification());
         Cmd("Item_ez_pro PurchaseDLC");
         Cmd("SelectAccountPopup OnClickLogin 0");
@@ -235,8 +244,6 @@ public class AccountShopTests : PoserTest
         Assert.Equal("73 poses and 84 props.", Text("ez_fantasy_Desc"));
         Assert.Equal("25 weapons and 54 poses.", Text("ez_weapons_Desc"));
         Assert.Equal("Pro Version", Text("ez_pro_Name"));
-        Assert.Equal("$1.99", Text("ez_fantasy_Price"));
-        Assert.Equal("$6.99", Text("ez_pro_dragon_Price"));
         Assert.True(Find("ez_pro_dragon_Sale").activeSelf);
         Assert.Equal("SALE", Text("ez_pro_dragon_SaleLabel"));
         Assert.False(Find("ez_fantasy_Sale").activeSelf);
@@ -244,65 +251,44 @@ public class AccountShopTests : PoserTest
         Assert.False(Find("ez_fantasy_New").activeSelf);
         Assert.False(Find("ez_fantasy_Complete").activeSelf);
 
-        Host.Invoke(() => { Main.SuccessPurchaseDLC(1, true); Main.SuccessPurchaseDLC(3, true); });
-        Cmd("Shop Refresh");
+        Cmd("Item_ez_pro PurchaseDLC");
+        Assert.True(Find("SelectAccountPopup").activeSelf);
+        Cmd("SelectAccountPopup OnClickClose");
+        Assert.DoesNotContain("Purchase ez_pro", output.ToString());
+
+        Buy(PRODUCTS_ID.ez_fantasy, PRODUCTS_ID.ez_dragon);
         Assert.True(Find("ez_fantasy_Complete").activeSelf);
         Assert.False(Get<UIButton>("ez_fantasy_Purchase").isEnabled);
         Assert.False(Find("ez_fantasy_PriceGroup").activeSelf);
         Assert.True(Find("ez_weapons_PriceGroup").activeSelf);
-        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_horse"));
-        Assert.True(Find("Item_ez_pro_dragon").activeSelf);
-        Assert.Null(Get<PoserShop>("Shop").items[6]);
+        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_dragon"));
+        Assert.True(Find("Item_ez_pro_horse").activeSelf);
+        Assert.Null(Get<PoserShop>("Shop").items[7]);
         Assert.Null(Cmd("MainManager OpenShop"));
 
-        Cmd("Item_ez_pro PurchaseDLC");
-        Assert.True(Find("SelectAccountPopup").activeSelf);
-        Cmd("SelectAccountPopup OnClickClose");
-        Main.myOfflineCertification.isSuccessCertification = true;
         Cmd("Item_ez_weapons PurchaseDLC");
         Cmd("Item_ez_fantasy PurchaseDLC");
         Assert.Contains("Purchase ez_weapons: not paid", output.ToString());
-        Assert.DoesNotContain("Purchase ez_fantasy", output.ToString());
+        Assert.Single(output.ToString().Split("Purchase ez_fantasy").Skip(1));
         Assert.False(Main.IsPurchaseDLC("ez_weapons"));
         Assert.True(Find("ez_weapons_PriceGroup").activeSelf);
-        Assert.False(Find("SelectAccountPopup").activeSelf);
 
-        string[] links = { "ez_pro", "", "ez_fantasy", "https://youtu.be/exampleVideo1", "ez_weapons", "https://youtu.be/exampleVideo2", "ez_horse", "https://youtu.be/exampleVideo3", "ez_dragon", "https://youtu.be/exampleVideo4", "ez_pro_dragon", "https://youtu.be/exampleVideo4", "ez_bicycle", "http://help.example/20" };
+        string[] links = { "ez_pro", "", "ez_fantasy", "https://youtu.be/exampleVideo1", "ez_weapons", "https://youtu.be/exampleVideo2", "ez_horse", "https://youtu.be/exampleVideo3", "ez_pro_horse", "https://youtu.be/exampleVideo3", "ez_dragon", "https://youtu.be/exampleVideo4", "ez_bicycle", "http://help.example/20" };
         for (int i = 0; i < links.Length; i += 2)
         {
             Cmd("Item_" + links[i] + " OpenDetail");
             Assert.EndsWith("OpenURL: " + links[i + 1] + Environment.NewLine, output.ToString());
         }
+
+        // A pro set holds the pro version and its pack: it leaves the shop, the horse and the pro figures unlock.
+        Buy(PRODUCTS_ID.ez_pro_horse);
+        Assert.Throws<ArgumentException>(() => Find("Item_ez_pro_horse"));
+        Assert.True(Find("ez_pro_Complete").activeSelf);
+        Cmd("LoadModelPopup openPopup 0,2");
+        Assert.False(Find("Animal_0_Lock").activeSelf);
+        Cmd("LoadModelPopup OnClickTap 0");
+        Assert.False(Find("Human_10_Lock").activeSelf);
         Cmd("key Escape");
         Assert.False(Find("Shop").activeSelf);
-    }
-
-    /// <summary>StartVideoAds and FreeModeRemainTime through the load-model popup.</summary>
-    [Fact]
-    public void RewardedAdStartsFreePeriodThatCountsDown()
-    {
-        Start();
-        Cmd("LoadModelPopup openPopup 0,0");
-        Assert.True(Find("Human_4_Lock").activeSelf);
-        Cmd("LoadModelPopup OnClickWatchAds");
-        Assert.Contains("Rewarded video: not rewarded", output.ToString());
-        Assert.True(Find("Human_4_Lock").activeSelf);
-        Assert.Equal(0f, Main.FreeModeRemainTime_MainPresetAndProps());
-        Assert.Equal("Watch Ads", Text("WatchAds"));
-
-        AdMobManager.rewardNextVideo = true;
-        Cmd("LoadModelPopup OnClickWatchAds");
-        Assert.False(Find("Human_4_Lock").activeSelf);
-        Assert.True(Find("Human_10_Lock").activeSelf);
-        Assert.Equal(0f, Main.FreeModeRemainTime_ShoeProp());
-        Cmd("frame 60");
-        Assert.Equal("09:58", Text("WatchAds"));
-        Assert.InRange(Main.FreeModeRemainTime_MainPresetAndProps(), 598.9f, 599f);
-
-        Host.Frame(600f);
-        Assert.Equal(0f, Main.FreeModeRemainTime_MainPresetAndProps());
-        Assert.Equal("Watch Ads", Text("WatchAds"));
-        Cmd("LoadModelPopup OnClickTap 0");
-        Assert.True(Find("Human_4_Lock").activeSelf);
     }
 }

@@ -1,23 +1,37 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ModelHorseTests : PoserTest
 {
-    class SwitchReceiver : MonoBehaviour
-    {
-        public int got = -1;
-        void OnClickSwitchButton(int _id) { got = _id; }
-    }
-
     static poserLoadModelPopupController Popup { get { return Main.loadModelPopup; } }
     static bool On(string _name) { return Find(_name).activeSelf; }
     static string Locks(params PoserUIButtonController_ModelSelect[][] _lists) { return string.Join(" ", _lists.Select(l => string.Concat(l.Select(b => b.lockIcon.activeSelf ? "L" : "o")))); }
     static string E(GameObject _go) { return _go.transform.localEulerAngles.ToString(); }
-    static poserHorseController Horse() { return Main.LoadNewHorse(1, false, false, 0); }
+
+    // Loads what a button of that load-model tab stands for, as a click does.
+    static void Load(int _tab, string _button)
+    {
+        Cmd("LoadModelPopup openPopup 0," + _tab);
+        Cmd(_button + " OnClickThis");
+    }
+
+    static poserModelController Figure(int _model)
+    {
+        Load(0, "Human_" + _model);
+        Cmd("StartPosePopup OnClickChild 0");
+        return Main.curSelectedModel;
+    }
+
+    poserHorseController Horse()
+    {
+        if (!Main.IsPurchaseDLC(PRODUCTS_ID.ez_horse))
+            Buy(PRODUCTS_ID.ez_horse);
+        Load(2, "Animal_0");
+        return Main.curSelectedHorse;
+    }
 
     [Fact]
     public void LoadModelPopupTabsListsAnimalsAndVehicles()
@@ -32,8 +46,7 @@ public class ModelHorseTests : PoserTest
         Assert.Same(Get<UIScrollView>("Animals"), Get<UIDragScrollView>("DragArea").scrollView);
         Cmd("Animal_0 OnClickThis");
         Assert.True(On("Shop") && !On("LoadModelPopup"));
-        Main.SuccessPurchaseDLC(3, true);
-        Main.SuccessPurchaseDLC(5, true);
+        Buy(PRODUCTS_ID.ez_horse, PRODUCTS_ID.ez_bicycle);
         Cmd("LoadModelPopup openPopup 0,2");
         Assert.Equal("oL", Locks(Popup.myAnimal));
         Cmd("Animal_0 OnClickThis");
@@ -63,13 +76,12 @@ public class ModelHorseTests : PoserTest
             Cmd("LoadModelPopup OnClickTap " + i);
         Assert.Equal("LLLLLLLLLLL LL LLLL", Locks(Popup.myCostumes, Popup.myAnimal, Popup.myVehicles));
         Host.Frame(600f);
-        Main.SuccessPurchaseDLC(4, true);
-        Main.SuccessPurchaseDLC(5, true);
+        Buy(PRODUCTS_ID.ez_dragon, PRODUCTS_ID.ez_bicycle);
         for (int i = 2; i < 5; i++)
             Cmd("LoadModelPopup OnClickTap " + i % 4);
         Assert.Equal("ooooLLLLLLLL Lo oooo", Locks(Popup.myChildren, Popup.myAnimal, Popup.myVehicles));
         Assert.Equal("Watch Ads", Text("WatchAds"));
-        Main.SuccessPurchase(true);
+        Buy(PRODUCTS_ID.ez_pro);
         Cmd("LoadModelPopup openPopup 0,1");
         Cmd("LoadModelPopup OnClickTap 0");
         Assert.Equal("oooooooooooo ooooooooooo", Locks(Popup.myChildren, Popup.myCostumes));
@@ -88,7 +100,8 @@ public class ModelHorseTests : PoserTest
         Assert.True(On("LoadModelPopup") && !On("StartPosePopup"));
         Cmd("Human_2 OnClickThis");
         Assert.True(On("StartPosePopup") && !On("LoadModelPopup"));
-        var figure = Main.LoadNewModel(0, 0);
+        Cmd("StartPosePopup OnClickChild 0");
+        var figure = Main.curSelectedModel;
         Cmd("LoadModelPopup openPopup 1,0");
         Assert.Equal("Change Model", Text("PopupName"));
         Cmd("Human_3 OnClickThis");
@@ -96,12 +109,24 @@ public class ModelHorseTests : PoserTest
         Assert.Equal("Img_PoserUI_Icon_ModelSelected08", Assert.Single(Main.selector.myElements).myIcon.spriteName);
         Assert.True(!On("LoadModelPopup") && On("UnderMainMenu"));
         for (int i = 1; i < 10; i++)
-            Main.LoadNewModel(0, 0);
-        Cmd("LoadModelPopup openPopup 0,0");
-        Cmd("Human_0 OnClickThis");
+            Figure(0);
+        Load(0, "Human_0");
         Assert.Equal("No more models can be loaded.", Text("ToastMessage"));
         Assert.True(On("LoadModelPopup"));
         Assert.Equal(10, Main.myLoadedModelList.Count);
+    }
+
+    // A typed command stands for a touch: what the app calls only behind its checks is out of reach.
+    [Fact]
+    public void GrantCommandsAreRefusedAndTheProFigureStaysLocked()
+    {
+        Start();
+        Cmd("LoadModelPopup openPopup 0,0");
+        foreach (string grant in new[] { "Human_10 SetLock false", "set Human_10 isLock false", "set AdManager rewardNextVideo true", "MainManager SuccessPurchase true", "AccountManager ForcedUpdate ez_pro" })
+            Assert.StartsWith("error: ", Cmd(grant));
+        Cmd("Human_10 OnClickThis");
+        Assert.True(On("Human_10_Lock") && !On("StartPosePopup"));
+        Assert.False(Main.IsPurchaseUser());
     }
 
     [Fact]
@@ -113,21 +138,24 @@ public class ModelHorseTests : PoserTest
         var poses = Main.startPosePopup.myElements;
         Assert.Equal(Enumerable.Range(1, 6).Select(i => "Img_PoserUI_Icon_Poseset_female_Initial0" + i), poses.Select(e => e.myPortrait.spriteName));
         Assert.Equal(200, poses[0].myPortrait.width);
-        Host.Invoke(poses[2].OnClickThis);
+        Host.Invoke(poses[3].OnClickThis);
         Assert.True(!On("StartPosePopup") && On("UnderMainMenu"));
         var figure = Assert.Single(Main.myLoadedModelList);
         Assert.True(figure.modelID == 1 && Main.curSelectedModel == figure);
+        Assert.Equal("(0.0, 10.0, 0.0) (20.0, 0.0, 0.0)", Cmd("Spine get_localEulerAngles") + " " + Cmd("LeftLeg get_localEulerAngles"));
         Assert.Equal("Img_PoserUI_Icon_ModelSelected04", Assert.Single(Main.selector.myElements).myIcon.spriteName);
-        Cmd("StartPosePopup OpenPopup 11");
+        Load(0, "Human_2");
         Assert.Equal(6, Find("PoseGrid").transform.childCount);
-        Assert.Equal("Img_PoserUI_Icon_Poseset_bigman_Initial01", Main.startPosePopup.myElements[0].myPortrait.spriteName);
+        Assert.Equal("Img_PoserUI_Icon_Poseset_maleshorty_Initial01", Main.startPosePopup.myElements[0].myPortrait.spriteName);
+        Cmd("StartPoseElement OnClickThis");
+        Assert.Equal("(0.0, 0.0, 0.0)", Cmd("Spine#2 get_localEulerAngles"));
     }
 
     [Fact]
     public void ShoePopupPreviewsKeepsAndUnlocksByAd()
     {
         Start();
-        var figure = Main.LoadNewModel(0, 0);
+        var figure = Figure(0);
         var popup = Main.shoePopup;
         Func<string> slots = () => string.Concat(popup.myPropList.Select(s => s.proIcon.activeSelf ? "P" : s.lockIcon.activeSelf ? "L" : s.selectFrame.activeSelf ? "S" : "o"));
         Func<string> shoes = () => string.Concat(figure.myShoes.Select(s => s.activeSelf ? 1 : 0)) + figure.myShoeIndex;
@@ -176,14 +204,12 @@ public class ModelHorseTests : PoserTest
         horse.SetStirrupPos(0, Vector3.one);
         horse.ResetPose();
         Assert.Equal("(0.0, 0.0, 0.0) (-0.3, -0.4, 0.0)", E(jaw) + " " + horse.GetStirrupPosition(0));
-        var preset = Get<PresetHorseController>("HorsePreset");
-        preset.listJoints = Enumerable.Repeat(new Vector3(0f, 30f, 0f), 9).ToList();
-        preset.StirrupPositionLeft = preset.StirrupScaleLeft = new Vector3(2f, 2f, 2f);
-        horse.SetPresetPose(preset);
-        Assert.Equal("(0.0, 30.0, 0.0) (2.0, 2.0, 2.0)", E(jaw) + " " + horse.GetStirrupScale(0));
+        Cmd("PoserHorse SetStirrupScale 0,2 2 2");
+        Cmd("PoserHorse SetPresetPose HorsePreset");
+        Assert.Equal("(10.0, 0.0, 0.0) (-0.3, -0.4, 0.1) (1.0, 1.0, 1.0)", E(jaw) + " " + horse.GetStirrupPosition(0) + " " + horse.GetStirrupScale(0));
         var other = Horse();
-        other.SetCopyPose(horse);
-        Assert.Equal("(0.0, 30.0, 0.0) (2.0, 2.0, 2.0)", E(other.myJointList[3]) + " " + other.GetStirrupPosition(0));
+        Cmd("PoserHorse#2 SetCopyPose PoserHorse");
+        Assert.Equal("(10.0, 0.0, 0.0) (-0.3, -0.4, 0.1)", E(other.myJointList[3]) + " " + other.GetStirrupPosition(0));
     }
 
     [Fact]
@@ -268,11 +294,11 @@ public class ModelHorseTests : PoserTest
         Cmd("MainManager OnClickOpenModelPresetPopup");
         Assert.Equal("Select a figure first.", Text("ToastMessage"));
         Assert.False(On("PosePopup") || On("PopupsBG"));
-        var figure = Main.LoadNewModel(4, 0);
-        figure.myJointList[0].transform.localEulerAngles = new Vector3(0f, 45f, 0f);
+        var figure = Figure(3);
+        Cmd("Spine set_localEulerAngles 0 45 0");
         Cmd("MainManager OnClickOpenModelPresetPopup");
         Assert.True(On("PosePopup") && On("PopupsBG") && Main.modelPosePopupManager.curKind == 0);
-        Assert.Equal("4 (0.0, 45.0, 0.0)", Main.currentModelDataBuffer.modelID + " " + Main.currentModelDataBuffer.listJoints[0]);
+        Assert.Equal("3 (0.0, 45.0, 0.0)", Main.currentModelDataBuffer.modelID + " " + Main.currentModelDataBuffer.listJoints[0]);
         Func<string> mode = () => string.Join("|", Text("ControlModeLabel"), Get<UISprite>("ControlModeIcon").spriteName, Text("ToastTitle"), Text("ToastMessage"), figure.myHighlights[0].GetComponent<SkinnedMeshRenderer>().enabled);
         Cmd("MainManager OnClickChangeWorkMode");
         Assert.Equal("Camera Move|Img_PoserUI_Icon_CameraMove01|Control Mode|Touch moves the camera.|False", mode());
@@ -284,10 +310,11 @@ public class ModelHorseTests : PoserTest
     public void PosePopupPriorityAndControllersById()
     {
         Start();
-        Main.LoadNewDragon(1, false, -1);
-        Main.LoadNewVehicle(0, false, -1);
+        Buy(PRODUCTS_ID.ez_dragon, PRODUCTS_ID.ez_bicycle);
+        Load(2, "Animal_1");
+        Load(3, "Vehicle_0");
         var horse = Horse();
-        var figure = Main.LoadNewModel(0, 0);
+        var figure = Figure(0);
         PoserDragonController dragon = Main.curSelectedDragon = Main.myLoadedDragonList[0];
         Main.curSelectedHorse = horse;
         Assert.Same(figure, Main.GetModelController(figure.uniqueID));
@@ -311,21 +338,23 @@ public class ModelHorseTests : PoserTest
     public void SelectorElementsFocusClickDoubleClickAndCheck()
     {
         Start();
-        var figure = Main.LoadNewModel(9, 0);
+        Buy(PRODUCTS_ID.ez_dragon, PRODUCTS_ID.ez_bicycle);
+        var figure = Figure(3);
         var horse = Horse();
-        Main.LoadNewDragon(1, false, -1);
-        Main.LoadNewVehicle(0, false, -1);
+        Load(2, "Animal_1");
+        Load(3, "Vehicle_0");
         Main.selector.AddElement((int)UI_CATEGORY.PROPS, 0, 99);
         var elements = Main.selector.myElements;
         Func<string> icons = () => string.Join(",", elements.Select(e => e.myIcon.spriteName.Substring(17)));
-        Assert.Equal("ModelSelected15,Animal_02,Animal_02,ModelSelected27,SelectedObject02", icons());
-        Host.Invoke(elements[0].OnClickThis);
+        Assert.Equal("ModelSelected09,Animal_02,Animal_02,ModelSelected27,SelectedObject02", icons());
+        Cmd("SelectorElement OnClickThis");
         Assert.Same(figure, Main.curSelectedModel);
-        Assert.Equal("ModelSelected14,Animal_02,Animal_02,ModelSelected28,SelectedObject02", icons());
-        Host.Invoke(elements[1].OnDoubleClick);
+        Assert.Equal("ModelSelected08,Animal_02,Animal_02,ModelSelected28,SelectedObject02", icons());
+        Cmd("SelectorElement#2 OnDoubleClick");
         Assert.True(Main.curSelectedHorse == horse && Main.curSelectedModel == null);
-        Assert.Equal("ModelSelected15,Animal_01,Animal_02,ModelSelected28,SelectedObject02", icons());
+        Assert.Equal("ModelSelected09,Animal_01,Animal_02,ModelSelected28,SelectedObject02", icons());
         Assert.True(On("PosePopup") && Main.modelPosePopupManager.curKind == 1);
+        Assert.False(elements[0].toggleOnOffSprite.gameObject.activeSelf);
         Host.Invoke(elements[0].OnClickCheck);
         Assert.True(elements[0].toggleOnOffSprite.gameObject.activeSelf);
         Host.Invoke(elements[0].OnClickCheck);
@@ -358,50 +387,39 @@ public class ModelHorseTests : PoserTest
     public void SwitchButtonWrapsSlidesAndTellsParent()
     {
         Start();
-        var receiver = new GameObject("Receiver").AddComponent<SwitchReceiver>();
         UISprite current = Get<UISprite>("SwitchCurrent"), next = Get<UISprite>("SwitchNext");
-        Cmd("SwitchButton SetInit Receiver,1");
-        Assert.Equal("Camera Move Img_PoserUI_Icon_CameraMove01", Text("SwitchLabel") + " " + current.spriteName);
+        Assert.Equal("Model Move Img_PoserUI_Icon_CharacterMove01", Text("SwitchLabel") + " " + current.spriteName);
         Cmd("SwitchButton OnClickThis");
-        Assert.Equal(0, receiver.got);
-        Assert.Equal("Camera Move Img_PoserUI_Icon_CharacterMove01", Text("SwitchLabel") + " " + next.spriteName);
+        Assert.Equal(ControlModeType.CameraMove, Main.curControlMode);
+        Assert.Equal("Model Move Img_PoserUI_Icon_CameraMove01", Text("SwitchLabel") + " " + next.spriteName);
         Assert.InRange(current.transform.localPosition.x, -79f, -1f);
         Assert.Equal(current.transform.localPosition.x + 80f, next.transform.localPosition.x, 3);
         Cmd("frame 12");
-        Assert.Equal("Model Move Img_PoserUI_Icon_CharacterMove01", Text("SwitchLabel") + " " + current.spriteName);
+        Assert.Equal("Camera Move Camera Move Img_PoserUI_Icon_CameraMove01", Text("ControlModeLabel") + " " + Text("SwitchLabel") + " " + current.spriteName);
         Assert.Equal(0f, current.transform.localPosition.x);
         Assert.False(next.enabled);
         Cmd("SwitchButton OnClickThis");
-        Assert.Equal(1, receiver.got);
+        Assert.Equal(ControlModeType.ModelMove, Main.curControlMode);
     }
 
     [Fact]
     public void EyeKeepsDirectionAndMaterial()
     {
         Start();
-        var eye = Get<poserModelEyeController>("Eye");
-        GameObject target = new GameObject("EyeTarget");
-        target.transform.localPosition = new Vector3(0f, 1f, 0f);
-        target.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
-        eye.SetDirection(target, 2, new Vector3(0.5f, 0f, 0f));
-        Assert.Equal("(0.5, 1.0, 0.0) (0.0, 90.0, 0.0) 2", eye.transform.localPosition + " " + E(eye.gameObject) + " " + eye.GetDirection());
-        var material = new Material((Shader)null);
-        eye.SetMaterial(material, 3);
-        Assert.True(eye.GetComponent<MeshRenderer>().material == material && eye.GetMaterialIndex() == 3);
+        Cmd("HumanoidRoot set_localEulerAngles 0 90 0");
+        Cmd("Eye SetDirection HumanoidRoot,2,0.5 1 0");
+        Assert.Equal("(0.5, 1.0, 0.0) (0.0, 90.0, 0.0) 2", Cmd("Eye get_localPosition") + " " + Cmd("Eye get_localEulerAngles") + " " + Cmd("Eye GetDirection"));
+        Cmd("Eye SetMaterial EyeBlue,3");
+        Assert.Equal("EyeBlue 3", Get<MeshRenderer>("Eye").material.name + " " + Cmd("Eye GetMaterialIndex"));
     }
 
     [Fact]
     public void TestHumanoidSlidersDriveThreeMuscles()
     {
         Start();
-        var humanoid = Get<poserTestHumanoid>("TestHumanoid");
-        humanoid.index = 4;
-        humanoid.sliderValue1 = 0.5f;
-        humanoid.sliderValue2 = -0.25f;
-        humanoid.sliderValue3 = 1f;
-        Cmd("frame");
-        var handler = (HumanPoseHandler)typeof(poserTestHumanoid).GetField("handler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(humanoid);
-        Assert.Equal(new[] { 0f, 0.5f, -0.25f, 1f, 0f }, handler.lastMuscles.Skip(3).Take(5));
+        foreach (string slider in new[] { "index 4", "sliderValue1 0.5", "sliderValue2 -0.25", "sliderValue3 1" })
+            Cmd("set TestHumanoid " + slider);
+        Assert.Equal(new[] { "Muscle 4 Chest Left-Right: 0.5", "Muscle 5 Chest Twist Left-Right: -0.25", "Muscle 6 UpperChest Front-Back: 1" }, output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Muscle")));
     }
 
     [Fact]

@@ -53,6 +53,25 @@ public abstract class PoserTest : IDisposable
         PoserScene.Build();
     }
 
+    /// <summary>
+    /// Buys the products as a user does: the store stand-in set paid by this test's own call,
+    /// then the billing manager's purchase, which first logs in through Google Play.
+    /// </summary>
+    protected void Buy(params string[] _codes)
+    {
+        if (server == null)
+            StartServer();
+        Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", "buyer");
+        foreach (string code in _codes)
+        {
+            BillingStore.SetPaid(code, true);
+            Cmd("BillingManager PurchaseDLC " + code);
+            if (Find("SelectAccountPopup").activeSelf)
+                Cmd("SelectAccountPopup OnClickLogin 0");
+            Cmd("frame wait");
+        }
+    }
+
     protected static string Cmd(string _line)
     {
         return PoserCommands.Run(_line);
@@ -88,10 +107,13 @@ public abstract class PoserTest : IDisposable
     }
 
     /// <summary>
-    /// Runs the start program as the README does, with these commands on its standard input.
+    /// Runs the start program as the README does, with these commands on its standard input. It
+    /// starts its own account server, so this test's one stops.
     /// </summary>
-    protected static string RunStart(string _commands)
+    protected string RunStart(string _commands)
     {
+        server?.Stop();
+        server = null;
         ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "PoserStart.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
         info.Environment["POSER_SERVER_PORT"] = new Uri(Environment.GetEnvironmentVariable("POSER_SERVER_URL")).Port.ToString();
         using (Process process = Process.Start(info))

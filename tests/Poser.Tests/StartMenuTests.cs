@@ -6,14 +6,6 @@ using Xunit;
 
 public class StartMenuTests : PoserTest
 {
-    static void Certify(string _user, int _type, bool _pro)
-    {
-        poserCertificationInfo info = new poserCertificationInfo();
-        info.CreateNewCertification("tok", _user, _type);
-        info.hasSet2 = true;
-        info.SaveCertification(_pro, false, false, true, false, false);
-    }
-
     static bool Banner(int _index)
     {
         return Main.myAdManager.isBannerShown[_index];
@@ -36,14 +28,15 @@ public class StartMenuTests : PoserTest
     [Fact]
     public void CertifiedUserGetsPurchasesRestoredAndStartMenu()
     {
-        Certify("user7", 1, true);
+        Start();
+        Buy(PRODUCTS_ID.ez_pro, PRODUCTS_ID.ez_horse, PRODUCTS_ID.ez_pro_dragon);
         Start();
         Assert.False(Find("LoginPopup").activeSelf);
         Assert.True(Find("StartMenu").activeSelf);
         Assert.Equal("Premium", Text("Tier"));
-        Assert.Equal("ID: user7", Text("TokenLabel"));
+        Assert.Equal("ID: 1", Text("TokenLabel"));
         Assert.True(Find("LoginActivity").activeSelf);
-        Assert.Equal("Img_PoserUI_Icon_StartingIcon_Facebook01", Get<UISprite>("LoginActivity").spriteName);
+        Assert.Equal("Img_PoserUI_Icon_StartingIcon_LogIn_Android", Get<UISprite>("LoginActivity").spriteName);
         Assert.True(Main.IsPurchaseUser());
         Assert.True(Main.IsPurchaseDLC(PRODUCTS_ID.ez_horse));
         Assert.True(Main.IsPurchaseDLC(PRODUCTS_ID.ez_pro_dragon));
@@ -185,14 +178,15 @@ public class StartMenuTests : PoserTest
     [Fact]
     public void CertificationKeptAcrossRestartUntilReset()
     {
-        Certify("user9", 2, false);
+        Start();
+        Buy(PRODUCTS_ID.ez_horse);
         string shown = RunStart("show StartMenu\nshow LoginPopup\n");
-        Assert.Contains("TokenLabel \"ID: user9\"", shown);
+        Assert.Contains("TokenLabel \"ID: 1\"", shown);
         Assert.Contains("LoginPopup (off)", shown);
-        Assert.Contains("LoginActivity [Img_PoserUI_Icon_StartingIcon_GoogleLogin01]", shown);
+        Assert.Contains("LoginActivity [Img_PoserUI_Icon_StartingIcon_LogIn_Android]", shown);
 
         Start();
-        Assert.Equal("user9", Main.myOfflineCertification.userID);
+        Assert.Equal("1", Main.myOfflineCertification.userID);
         Assert.True(Main.IsPurchaseDLC(PRODUCTS_ID.ez_horse));
         Main.myOfflineCertification.ResetCertification();
         poserCertificationInfo loaded = new poserCertificationInfo();
@@ -220,7 +214,7 @@ public class StartMenuTests : PoserTest
         Cmd("LoginPopup ClosePopup");
         Cmd("StartMenu CloseMenu");
         Assert.Empty(Main.myLoadedModelList);
-        Main.SuccessPurchase(true);
+        Buy(PRODUCTS_ID.ez_pro);
         Cmd("StartMenu Open");
         Assert.Equal("Premium", Text("Tier"));
         Cmd("StartMenu CloseMenu");

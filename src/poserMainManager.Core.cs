@@ -140,12 +140,9 @@ public partial class poserMainManager : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A pro set holds the pro version and its pack.
-    /// </summary>
     public bool IsPurchaseUser()
     {
-        return myOptionData.bPurchased || myOptionData.isPurchaseSet1 || myOptionData.isPurchaseSet2;
+        return myOptionData.bPurchased;
     }
 
     public bool IsPurchaseDLC(string _code)
@@ -154,8 +151,8 @@ public partial class poserMainManager : MonoBehaviour
         {
             case PRODUCTS_ID.ez_fantasy: return myOptionData.isPurchaseDLC1;
             case PRODUCTS_ID.ez_weapons: return myOptionData.isPurchaseDLC2;
-            case PRODUCTS_ID.ez_horse: return myOptionData.isPurchaseDLC3 || myOptionData.isPurchaseSet1;
-            case PRODUCTS_ID.ez_dragon: return myOptionData.isPurchaseDLC4 || myOptionData.isPurchaseSet2;
+            case PRODUCTS_ID.ez_horse: return myOptionData.isPurchaseDLC3;
+            case PRODUCTS_ID.ez_dragon: return myOptionData.isPurchaseDLC4;
             case PRODUCTS_ID.ez_bicycle: return myOptionData.isPurchaseDLC5;
             case PRODUCTS_ID.ez_pro_horse: return myOptionData.isPurchaseSet1;
             case PRODUCTS_ID.ez_pro_dragon: return myOptionData.isPurchaseSet2;
@@ -191,10 +188,17 @@ public partial class poserMainManager : MonoBehaviour
     }
 
     /// <summary>
-    /// _index 101 is Set1 (pro horse), 102 Set2 (pro dragon).
+    /// _index 101 is Set1 (pro horse), 102 Set2 (pro dragon). A bought set also gives the pro version
+    /// and its pack, so that what takes those back takes back the set's too.
     /// </summary>
     internal void SuccessPurchaseSet(int _index, bool _bPurchased)
     {
+        if (_bPurchased)
+        {
+            SuccessPurchase(true);
+            SuccessPurchaseDLC(_index == 101 ? 3 : 4, true);
+        }
+
         if (_index == 101)
             myOptionData.isPurchaseSet1 = myOfflineCertification.hasSet1 = _bPurchased;
         else if (_index == 102)

@@ -76,12 +76,12 @@ public class AccountShopTests : PoserTest
         Assert.DoesNotContain("Request", output.ToString());
 
         Environment.SetEnvironmentVariable("POSER_DENY_PERMISSIONS", null);
-        Buy(PRODUCTS_ID.ez_pro);
-        Assert.True(Main.IsPurchaseUser());
+        Buy(PRODUCTS_ID.ez_pro_dragon);
+        Assert.True(Main.IsPurchaseUser() && Main.IsPurchaseDLC(PRODUCTS_ID.ez_dragon));
         Environment.SetEnvironmentVariable("POSER_GAMESERVICES_USER", null);
         Login("StartMenu", 0);
         Assert.Contains("Abort Connect", output.ToString());
-        Assert.False(Main.IsPurchaseUser());
+        Assert.False(Main.IsPurchaseUser() || Main.IsPurchaseDLC(PRODUCTS_ID.ez_dragon));
         Assert.Equal("Free", Text("Tier"));
         Assert.False(Find("LoginPopup").activeSelf);
         Assert.True(Find("StartMenu").activeSelf);

@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine: the host's part (scene, frame loop, main-thread tasks, cloning, destroying).
+// Stand-in for the Unity engine: the host's part (scene, frame loop, main-thread context, cloning, destroying).
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Runtime.ExceptionServices;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -17,7 +16,8 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> pendingDestroy = new List<Object>();
 		internal static HashSet<KeyCode> keysPressed = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static MainThreadScheduler scheduler = new MainThreadScheduler();
+		static MainThreadContext context = new MainThreadContext();
+		internal static int mainThread;
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static int frameCount;
 
@@ -32,7 +32,7 @@ namespace UnityEngine
 				Time.time += Time.deltaTime;
 				keysUp = keysPressed;
 				keysPressed = new HashSet<KeyCode>();
-				scheduler.Drain();
+				context.Drain();
 
 				var scripts = new List<MonoBehaviour>();
 				foreach (GameObject go in roots.ToArray())
@@ -86,7 +86,8 @@ namespace UnityEngine
 			Time.time = 0f;
 			Time.deltaTime = 0f;
 			Time.timeScale = 1f;
-			scheduler = new MainThreadScheduler();
+			context = new MainThreadContext();
+			mainThread = Environment.CurrentManagedThreadId;
 			SetScreen(1080, 1920);
 		}
 
@@ -106,13 +107,20 @@ namespace UnityEngine
 			Screen.deviceHeight = Screen.curHeight = _height;
 		}
 
+		// Script code runs with the main thread's context current, as in Unity.
 		static void Run(Action _body)
 		{
-			scheduler.mainThread = Environment.CurrentManagedThreadId;
-			var task = new Task(_body);
-			task.RunSynchronously(scheduler);
-			if (task.IsFaulted)
-				ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+			mainThread = Environment.CurrentManagedThreadId;
+			SynchronizationContext before = SynchronizationContext.Current;
+			SynchronizationContext.SetSynchronizationContext(context);
+			try
+			{
+				_body();
+			}
+			finally
+			{
+				SynchronizationContext.SetSynchronizationContext(before);
+			}
 		}
 
 		static void CollectScripts(GameObject _go, List<MonoBehaviour> _list)
@@ -355,30 +363,18 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Continuations made in script code (TaskScheduler.Current) come back here and run on
-		// the main thread at the start of a later frame.
-		sealed class MainThreadScheduler : TaskScheduler
+		// Like Unity's main-thread context: what is posted to it (a continuation on
+		// TaskScheduler.FromCurrentSynchronizationContext()) runs at the start of a later frame.
+		sealed class MainThreadContext : SynchronizationContext
 		{
-			internal int mainThread;
-			ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
+			ConcurrentQueue<(SendOrPostCallback, object)> queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
-			protected override void QueueTask(Task task) { queue.Enqueue(task); }
-
-			protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
-			{
-				return Environment.CurrentManagedThreadId == mainThread && TryExecuteTask(task);
-			}
-
-			protected override IEnumerable<Task> GetScheduledTasks() { return queue.ToArray(); }
+			public override void Post(SendOrPostCallback d, object state) { queue.Enqueue((d, state)); }
 
 			internal void Drain()
 			{
-				for (int n = queue.Count; n > 0 && queue.TryDequeue(out Task t); n--)
-				{
-					TryExecuteTask(t);
-					if (t.IsFaulted)
-						Console.WriteLine(t.Exception.InnerException);
-				}
+				for (int n = queue.Count; n > 0 && queue.TryDequeue(out var posted); n--)
+					posted.Item1(posted.Item2);
 			}
 		}
 	}

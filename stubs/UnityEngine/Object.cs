@@ -73,6 +73,8 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (Environment.CurrentManagedThreadId != Host.mainThread)
+				throw new InvalidOperationException("SetActive can only be called from the main thread.");
 			active = value;
 			if (value)
 				Host.Wake(this);

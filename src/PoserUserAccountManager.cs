@@ -289,7 +289,12 @@ public class PoserUserAccountManager : MonoBehaviour
 
     private void APICallBack(IResult result)
     {
-        string email = result.ResultDictionary["email"].ToString();
+        object value = null;
+        if (result.ResultDictionary != null)
+        {
+            result.ResultDictionary.TryGetValue("email", out value);
+        }
+        string email = value == null ? null : value.ToString();
 
         string re = string.Empty;
 
@@ -300,6 +305,10 @@ public class PoserUserAccountManager : MonoBehaviour
             loginType = 1;
 
             PlayerConnected(re);
+        }
+        else
+        {
+            Abortconnect();
         }
     }
 

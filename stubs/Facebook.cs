@@ -1,4 +1,5 @@
-// Sign-in SDK stand-in for the Facebook SDK (Facebook.Unity), not the real service: signs in as POSER_FACEBOOK_EMAIL.
+// Sign-in SDK stand-in for the Facebook SDK (Facebook.Unity), not the real service: signs in as POSER_FACEBOOK_EMAIL
+// (a name without @ is an account that has no e-mail).
 using System;
 using System.Collections.Generic;
 
@@ -56,8 +57,9 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> _permissions, FacebookDelegate<ILoginResult> _callback)
         {
-            email = Environment.GetEnvironmentVariable("POSER_FACEBOOK_EMAIL");
-            AccessToken.CurrentAccessToken = string.IsNullOrEmpty(email) ? null : new AccessToken();
+            string account = Environment.GetEnvironmentVariable("POSER_FACEBOOK_EMAIL");
+            AccessToken.CurrentAccessToken = string.IsNullOrEmpty(account) ? null : new AccessToken();
+            email = account != null && account.Contains('@') ? account : null;
             _callback(new Result());
         }
 
@@ -70,7 +72,7 @@ namespace Facebook.Unity
             {
                 foreach (string field in parts[1].Substring(7).Split(','))
                 {
-                    if (field == "email")
+                    if (field == "email" && email != null)
                     {
                         result.ResultDictionary[field] = email;
                     }

@@ -121,6 +121,13 @@ public class AccountShopTests : PoserTest
         Assert.Equal("ID: Guest", Text("TokenLabel"));
         Assert.False(Find("LoginPopup").activeSelf);
         Assert.True(Find("StartMenu").activeSelf);
+
+        // An account without an e-mail ends the same way.
+        Environment.SetEnvironmentVariable("POSER_FACEBOOK_EMAIL", "ann");
+        output.GetStringBuilder().Clear();
+        Login("StartMenu", 1);
+        Assert.Contains("Abort Connect", output.ToString());
+        Assert.False(Find("LoginPopup").activeSelf);
     }
 
     [Fact]

@@ -224,10 +224,6 @@ public class poserHorseController : MonoBehaviour
 		
 	}
 
-	/// <summary>
-	/// Position is taken from localPosition, but SetCopyPose writes it back to world position. The
-	/// two only match when the model has no parent offset.
-	/// </summary>
 	public void FillCurPose(out HorsePoseData _pOutData)
 	{
 		_pOutData = new HorsePoseData();
@@ -244,7 +240,7 @@ public class poserHorseController : MonoBehaviour
 		_pOutData.materialIndex_Main = curMaterialIndex_Main;
 		_pOutData.materialIndex_Hair = curMaterialIndex_Hair;
 
-		_pOutData.Position = transform.localPosition;
+		_pOutData.Position = transform.position;
 		_pOutData.Scale = transform.localScale;
 		_pOutData.Rotation = transform.localEulerAngles;
 	

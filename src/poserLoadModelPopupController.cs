@@ -446,6 +446,8 @@ public class poserLoadModelPopupController : MonoBehaviour {
                 else
                 {
                     poserMainManager.instance.ChangeNewModel(_modelIndex);
+                    this.gameObject.SetActive(false);
+                    poserMainManager.instance.ShowUnderMainMenu(true);
                 }
             }
         }

@@ -36,6 +36,10 @@ public class poserTestHumanoid : MonoBehaviour
     void OnDestroy()
     {
         playing = false;
+        if (handler != null)
+        {
+            handler.Dispose();
+        }
     }
 
     void LateUpdate()

@@ -126,7 +126,7 @@ namespace UnityEngine
 		public float[] muscles;
 	}
 
-	public class HumanPoseHandler
+	public class HumanPoseHandler : IDisposable
 	{
 		// There is no body to move: each muscle whose value changes is printed instead.
 		float[] lastMuscles = new float[HumanTrait.MuscleCount];
@@ -143,6 +143,11 @@ namespace UnityEngine
 					Debug.Log(string.Format(CultureInfo.InvariantCulture, "Muscle {0} {1}: {2}", i, HumanTrait.MuscleName[i], humanPose.muscles[i]));
 			}
 			lastMuscles = (float[])humanPose.muscles.Clone();
+		}
+
+		// The engine frees the handler's native memory here; the stand-in holds none.
+		public void Dispose()
+		{
 		}
 	}
 

@@ -66,17 +66,17 @@ public class PoserTapElementController : MonoBehaviour
 			if( _bToggle )
 			{
 				background.color = poserMainManager.instance.GetColor( 255, 165, 0, 255 );
-				thisButton.defaultColor = (Color)background.color;
-				thisButton.hover = (Color)background.color;
-				thisButton.pressed = (Color)background.color;		
+				thisButton.defaultColor = background.color;
+				thisButton.hover = background.color;
+				thisButton.pressed = background.color;		
 				labelTitle.color = Color.white;
 			}
 			else
 			{
 				background.color = Color.white;
-				thisButton.defaultColor = (Color)background.color;
-				thisButton.hover = (Color)background.color;
-				thisButton.pressed = (Color)background.color;		
+				thisButton.defaultColor = background.color;
+				thisButton.hover = background.color;
+				thisButton.pressed = background.color;		
 				labelTitle.color = poserMainManager.instance.GetColor( 184, 184, 184, 255 );
 			}
 		}

@@ -144,7 +144,7 @@ public class PoserUserAccountManager : MonoBehaviour
         
         if (token.Length <= 128)
         {
-            if (token != string.Empty && token != null && token != string.Empty)
+            if (token != string.Empty && token != null)
             {
                 Get();
             }
@@ -298,7 +298,7 @@ public class PoserUserAccountManager : MonoBehaviour
 
         string re = string.Empty;
 
-        if (email != null && email != string.Empty && email != string.Empty)
+        if (email != null && email != string.Empty)
         {
             re = string.Format("{0}.fb.{1}", email, platformName);
 
@@ -349,8 +349,6 @@ public class PoserUserAccountManager : MonoBehaviour
     {
         if (FB.IsLoggedIn)
         {
-            var aToken = AccessToken.CurrentAccessToken;
-
             FB.API("me?fields=email", HttpMethod.GET, APICallBack);
 
         }
@@ -422,7 +420,7 @@ public class PoserUserAccountManager : MonoBehaviour
             string email = task.Result.Email;
             string _token = string.Empty;
 
-            if (email != null && email != string.Empty && email != string.Empty)
+            if (email != null && email != string.Empty)
             {
                 _token = string.Format("{0}.gplus.{1}", email, platformName);
 

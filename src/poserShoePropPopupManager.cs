@@ -152,8 +152,7 @@ public class poserShoePropPopupManager : MonoBehaviour
 		// change only through RefreshSlot.
 		if (myPropList.Count == 0) {
 			int eyeCnt = 11;
-			string iconBaseName = string.Empty;
-			iconBaseName = "Img_PoserUI_Icon_Prop_shoe";
+			string iconBaseName = "Img_PoserUI_Icon_Prop_shoe";
 			
 			
 			GameObject curElement1 = Resources.Load("PrefabUI_HandPoseSlot") as GameObject;

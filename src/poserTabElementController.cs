@@ -157,9 +157,9 @@ public class poserTabElementController : MonoBehaviour
 		}
 		else
 		{
-            myIcon.spriteName = string.Format("Img_PoserUI_Icon_ModelSelected{0:00}",baseModelID*2+3);;
+            myIcon.spriteName = string.Format("Img_PoserUI_Icon_ModelSelected{0:00}",baseModelID*2+3);
             myIcon.MakePixelPerfect();
-            GetComponent<UIButton>().normalSprite = string.Format("Img_PoserUI_Icon_ModelSelected{0:00}",baseModelID*2+3);;
+            GetComponent<UIButton>().normalSprite = string.Format("Img_PoserUI_Icon_ModelSelected{0:00}",baseModelID*2+3);
 		}
     }
     

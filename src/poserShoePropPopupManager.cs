@@ -121,10 +121,10 @@ public class poserShoePropPopupManager : MonoBehaviour
 	void RefreshSlot()
 	{
 		for (int i=0; i<myPropList.Count; ++i) {
-			bool curWatchType = IsLock(i);
+			bool curIsLock = IsLock(i);
 			bool curIsProonly = IsProOnly(i);
 
-			myPropList[i].Refresh(curWatchType,curIsProonly);
+			myPropList[i].Refresh(curIsLock,curIsProonly);
 		}
 	}
 	public void Init(int _selectID=0)
@@ -151,19 +151,19 @@ public class poserShoePropPopupManager : MonoBehaviour
 		// The 11 slots are created on the first open only. Later opens reuse them, so lock states
 		// change only through RefreshSlot.
 		if (myPropList.Count == 0) {
-			int eyeCnt = 11;
+			int shoeCnt = 11;
 			string iconBaseName = "Img_PoserUI_Icon_Prop_shoe";
 			
 			
-			GameObject curElement1 = Resources.Load("PrefabUI_HandPoseSlot") as GameObject;
-			for (int i=0;i<eyeCnt;++i) {
+			GameObject slotPrefab = Resources.Load("PrefabUI_HandPoseSlot") as GameObject;
+			for (int i=0;i<shoeCnt;++i) {
 				
-				GameObject child = NGUITools.AddChild(GridController.gameObject, curElement1);
-				bool curWatchType = IsLock(i);
+				GameObject child = NGUITools.AddChild(GridController.gameObject, slotPrefab);
+				bool curIsLock = IsLock(i);
 				bool curIsProonly = IsProOnly(i);
 				// The slot's index is its loop position i, which SelectItem compares against
 				// myIndex.
-				child.GetComponent<PoserUIHandElementConroller>().InitPropElement(gameObject,0,i,curWatchType,iconBaseName,curIsProonly);
+				child.GetComponent<PoserUIHandElementConroller>().InitPropElement(gameObject,0,i,curIsLock,iconBaseName,curIsProonly);
 				child.GetComponent<PoserUIHandElementConroller>().myType = 6;
 				myPropList.Add (child.GetComponent<PoserUIHandElementConroller>());
 			}

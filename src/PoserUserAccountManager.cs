@@ -69,7 +69,7 @@ public class PoserUserAccountManager : MonoBehaviour
     private List<string> myItems;
     private List<string> perms = new List<string>() { "public_profile", "email" };
 
-    private string webClientId_Adnroid = "YOUR_WEB_CLIENT_ID.apps.googleusercontent.com";
+    private string webClientId_Android = "YOUR_WEB_CLIENT_ID.apps.googleusercontent.com";
     private string webClientId_IOS = "YOUR_WEB_CLIENT_ID.apps.googleusercontent.com";
 
     #endregion
@@ -366,7 +366,7 @@ public class PoserUserAccountManager : MonoBehaviour
     {
         configuration = new GoogleSignInConfiguration
         {
-            WebClientId = Application.platform == RuntimePlatform.Android ? webClientId_Adnroid : webClientId_IOS,
+            WebClientId = Application.platform == RuntimePlatform.Android ? webClientId_Android : webClientId_IOS,
             RequestEmail = true,
         };
     }

@@ -589,11 +589,11 @@ public class poserHorseController : MonoBehaviour
 	public GameObject GetSubJointAtName(string _name)
 	{
 		if (_name == "horse_Jaw")
-			return GetMouseJoint();
+			return GetMouthJoint();
 		return null;
 	}
 	
-	public GameObject GetMouseJoint()
+	public GameObject GetMouthJoint()
 	{
 		for (int i=0;i<myJointList.Count;++i) {
 			if(myJointList[i].name.Contains("horse_Jaw"))

@@ -491,22 +491,22 @@ public class poserLoadModelPopupController : MonoBehaviour {
         }
         else if(curSelectedTap == 3)
         {
-            int curVeicleIndex = -1;
+            int curVehicleIndex = -1;
 
             for (int i = 0; i < myVehicles.Length; ++i)
             {
                 if (myVehicles[i].myIndex == _modelIndex)
                 {
-                    curVeicleIndex = i;
+                    curVehicleIndex = i;
                     break;
                 }
             }
 
             if (currentMode == 0)
             {
-                if (myVehicles[curVeicleIndex].isLock == false)
+                if (myVehicles[curVehicleIndex].isLock == false)
                 {
-                    poserMainManager.instance.LoadNewVehicle(myVehicles[curVeicleIndex].myIndex, false, -1);
+                    poserMainManager.instance.LoadNewVehicle(myVehicles[curVehicleIndex].myIndex, false, -1);
                 }
                 else
                 {
